@@ -182,13 +182,13 @@ namespace XtracerConsole
                             _watcher.EnableRaisingEvents = true;
 
                             // Each pass waits at most _interval ms. The loop ends on shutdown or
-                            // when currentFolder equals folder. The watcher is then disposed and
-                            // rebuilt, with folder read again from the profile.
+                            // when the profile's folder, read afresh, is no longer the watched one.
+                            // The watcher is then disposed and rebuilt on the new folder.
                             do
                             {
                                 _signal.WaitOne(_interval);
                                 _signal.Reset();
-                            } while (!_shutdown && (currentFolder != folder));
+                            } while (!_shutdown && (folder == (_monitorType == "tracers" ? _resource.XESProfileTracerRootRemote : _resource.XESProfileServicesRemote)));
 
                             if (_shutdown)
                                 break;

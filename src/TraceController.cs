@@ -86,6 +86,8 @@ namespace XtracerConsole
             // worker continues.
             object[] args = new object[] { itemKeyNode, tracerName };
             _result = -1;
+            // A cancel ends only the load it was given for, so a later load runs again.
+            _cancel = false;
             // Created before the worker starts, so both _cancelHandler and the end of _run can
             // release a pending "shutdown".
             _signalToCancel = new AutoResetEvent(false);
@@ -480,7 +482,8 @@ namespace XtracerConsole
             // "t1.log". On cancel, returns false with a partial list.
             _listOfFiles = new List<TracerFileInfo>();
             _files = new Dictionary<string, TracerFileInfo>();
-            FileInfo[] localFiles = _folder.GetFiles();
+            // Files are met in name order, so a data file always comes before its ".properties".
+            FileInfo[] localFiles = _folder.GetFiles().OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
             foreach (FileInfo fileInfo in localFiles)
             {
                 if (_controller.Cancel)

@@ -111,26 +111,12 @@ namespace GenericUtilities
         }
 
         /// <summary>
-        /// True while the file is locked (being written), i.e. it cannot be opened exclusively.
-        /// False when it can be opened or does not exist.
+        /// True when the file is there: a copy that exists is not fetched again, and a file being
+        /// stored is waited for until it is gone.
         /// </summary>
         public static bool CheckFile(string path)
         {
-            if (!File.Exists(path))
-            {
-                return false;
-            }
-            try
-            {
-                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
-                {
-                }
-                return false;
-            }
-            catch (IOException)
-            {
-                return true;
-            }
+            return File.Exists(path);
         }
 
         /// <summary>
