@@ -40,7 +40,7 @@ namespace XtracerConsole
 			// placement loop below, or the gaps become uneven.
 			foreach (ProfileRouteComponentPort port in comp.Ports)
 			{
-				if (port.Type == ProfileRouteComponentPort.PortType.Input)
+				if (port.Type == ProfileRouteComponentPort.PortType.input)
 				{
 					// Only command-driven components show input ports.
 					if (comp.CommandDriven)
@@ -58,7 +58,7 @@ namespace XtracerConsole
 				double x = 0;
 				double y = 0;
 
-				if (port.Type == ProfileRouteComponentPort.PortType.Input) 
+				if (port.Type == ProfileRouteComponentPort.PortType.input) 
 				{
 					if (!comp.CommandDriven)
 						continue;		// ignore input port in non-commandDriven components

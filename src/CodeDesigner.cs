@@ -17,6 +17,89 @@ namespace XtracerConsole
 {
    public partial class CodeDesigner : UserControl
    {
+      #region Data Members
+      private frmMain _parent;
+      private ResourceHelper _resource;
+      private TreeView _tvProfiles;
+      private TreeView _tvProfileDetails;
+      private GenericItemTreeView _tvVariables;
+      private PropertyGrid _propertyGrid;
+      private ContextMenuStrip _contextMenu;
+      private ImageList _genericImages;
+      private UserInfo _userEnvironment;
+      private UserInfo _userTestData;
+      private UserInfo _profileDatabase;
+      private TreeNode _tvRoot;
+      private TreeNode _tvSelectedProfileNode;
+      private TreeNode _tvSelectedRouteNode;
+      private TreeNode _tvSelectedCompNode;
+      private int _scannerID;
+      private string _currentRouteName = string.Empty;
+      private string _currentProfileName = string.Empty;
+      private string _currentCompName = string.Empty;
+      private Dictionary<string, ShapeNodeEx> _installedNodes = new Dictionary<string, ShapeNodeEx>();
+      private Dictionary<string, CustomImage> _customImages = new Dictionary<string, CustomImage>();
+      private ShapeNode _selectedNode;
+      private NodeProps _selectedNodeProperties;
+      private ProfileScanner _scanner;
+      private int _selectedTracerIndex = -1;
+      private TraceController _traceController;
+      private GenericItemDatabase _dbVariables;
+      private Dictionary<string, GenericItemDatabase> _variableDatabases;
+      private frmViewItems _frmViewItems;
+      private bool _initialized;
+      private bool _debugging;
+      private bool _autoCenterAlign;
+      #endregion
+
+      /// <summary>
+      /// The main window hands in its trees, property grid and context menu, which this control
+      /// fills and reads. Saved splitter positions are applied before moves start to be saved.
+      /// </summary>
+      public CodeDesigner(frmMain parent, ResourceHelper resource, TreeView tvProfiles, TreeView tvProfileDetails, GenericItemTreeView tvVariables, PropertyGrid propertyGrid, ContextMenuStrip contextMenu)
+      {
+         _parent = parent;
+         _resource = resource;
+         _tvProfiles = tvProfiles;
+         _tvProfileDetails = tvProfileDetails;
+         _tvVariables = tvVariables;
+         _propertyGrid = propertyGrid;
+         _contextMenu = contextMenu;
+         InitializeComponent();
+
+         Splitter[] splitters = { splitter1, splitter2, splitter3, splitter4, splitter5, splitter6, splitter7 };
+         for (int i = 0; i < splitters.Length; i++)
+         {
+            string position = _parent.Preferences[string.Format("code_designer_splitter{0}_position", i + 1)];
+            if (position.Length > 0)
+               splitters[i].SplitPosition = int.Parse(position);
+         }
+         _autoCenterAlign = true;
+         _initialized = true;
+      }
+
+      /// <summary>
+      /// Splits a route node text such as "Orders [3]" into "Orders" and 3; without a " [n]"
+      /// suffix the text is the name and the version is -1.
+      /// </summary>
+      public string RouteName(string text, out int version)
+      {
+         version = -1;
+         int index = text.LastIndexOf(" [");
+         if (index == -1 || !text.EndsWith("]") || !int.TryParse(text.Substring(index + 2, text.Length - index - 3), out version))
+         {
+            version = -1;
+            return text;
+         }
+         return text.Substring(0, index);
+      }
+
+      public string RouteName(string text)
+      {
+         int version;
+         return RouteName(text, out version);
+      }
+
       // Packaging stuff
       public bool ConnectToServer()
       {
@@ -128,6 +211,10 @@ namespace XtracerConsole
          }
          // This is reached only after every CheckImage call above has succeeded.
          _userEnvironment.SetUpList();
+         // Images are found by component type, and each has a diagram node template of its own
+         // at the same index as in the image list.
+         _customImages = _userEnvironment.ImageList.ToDictionary(image => image.CompType);
+         _nodes = _userEnvironment.ImageList.Select(image => new Node(null, new Shape(), image)).ToArray();
 
          // Both stores are saved with item name "profile" and the current server address before
          // the tree is built.

@@ -18,6 +18,8 @@ namespace MindFusion.Diagramming.WinForms
         private Diagram _diagram;
         private bool _pressed;
         private Point _pressPoint;
+        /// <summary>The document point shown at the top left when not scrolled: items may lie at negative coordinates.</summary>
+        private PointF _origin;
         #endregion
 
         #region Constructors
@@ -49,7 +51,7 @@ namespace MindFusion.Diagramming.WinForms
         #region Methods
         public PointF ClientToDoc(Point pt)
         {
-            return new PointF(pt.X - AutoScrollPosition.X, pt.Y - AutoScrollPosition.Y);
+            return new PointF(pt.X - AutoScrollPosition.X + _origin.X, pt.Y - AutoScrollPosition.Y + _origin.Y);
         }
 
         public RectangleF ClientToDoc(Rectangle rc)
@@ -59,23 +61,28 @@ namespace MindFusion.Diagramming.WinForms
 
         public Point DocToClient(PointF pt)
         {
-            return new Point((int)pt.X + AutoScrollPosition.X, (int)pt.Y + AutoScrollPosition.Y);
+            return new Point((int)(pt.X - _origin.X) + AutoScrollPosition.X, (int)(pt.Y - _origin.Y) + AutoScrollPosition.Y);
         }
 
         /// <summary>Scrolls the item to the middle of the view, as far as the scroll range allows.</summary>
         public void BringIntoView(DiagramItem item)
         {
             RectangleF r = item.GetRepaintRect(false);
-            AutoScrollPosition = new Point(Math.Max(0, (int)(r.X + r.Width / 2 - ClientSize.Width / 2)),
-                Math.Max(0, (int)(r.Y + r.Height / 2 - ClientSize.Height / 2)));
+            AutoScrollPosition = new Point(Math.Max(0, (int)(r.X - _origin.X + r.Width / 2 - ClientSize.Width / 2)),
+                Math.Max(0, (int)(r.Y - _origin.Y + r.Height / 2 - ClientSize.Height / 2)));
         }
 
         private void _diagramChanged(object sender, EventArgs e)
         {
             if (_diagram != null)
             {
-                SizeF extent = _diagram.GetExtent();
-                AutoScrollMinSize = new Size((int)extent.Width + 20, (int)extent.Height + 20);
+                // The document point at the view's top left stays where it is, so ClientToDoc
+                // gives the same answer before and after items are added.
+                PointF topLeft = ClientToDoc(Point.Empty);
+                RectangleF extent = RectangleF.Union(_diagram.GetExtent(), new RectangleF(topLeft, ClientSize));
+                _origin = new PointF(Math.Min(0, extent.Left - 20), Math.Min(0, extent.Top - 20));
+                AutoScrollMinSize = new Size((int)(extent.Right - _origin.X) + 20, (int)(extent.Bottom - _origin.Y) + 20);
+                AutoScrollPosition = new Point((int)(topLeft.X - _origin.X), (int)(topLeft.Y - _origin.Y));
             }
             Invalidate();
         }
@@ -88,7 +95,7 @@ namespace MindFusion.Diagramming.WinForms
 
             Graphics g = e.Graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            g.TranslateTransform(AutoScrollPosition.X, AutoScrollPosition.Y);
+            g.TranslateTransform(AutoScrollPosition.X - _origin.X, AutoScrollPosition.Y - _origin.Y);
             foreach (DiagramLink link in _diagram.Links)
                 _drawLink(g, link);
             foreach (DiagramNode node in _diagram.Nodes)

@@ -95,12 +95,12 @@ namespace MindFusion.Diagramming
                 DrawAnchorPoint(this, e);
         }
 
-        /// <summary>The lowest right/bottom corner that shows every item.</summary>
-        internal SizeF GetExtent()
+        /// <summary>The rectangle that shows every item, always holding the origin.</summary>
+        internal RectangleF GetExtent()
         {
             List<RectangleF> rects = _nodes.Select(n => n.GetRepaintRect(false)).ToList();
             rects.AddRange(_links.Select(l => l.GetRepaintRect(false)));
-            return new SizeF(rects.Select(r => r.Right).DefaultIfEmpty(0).Max(), rects.Select(r => r.Bottom).DefaultIfEmpty(0).Max());
+            return rects.Aggregate(RectangleF.Empty, RectangleF.Union);
         }
 
         /// <summary>The topmost (last added) node containing the point, or null.</summary>
@@ -226,7 +226,7 @@ namespace MindFusion.Diagramming
             internal get { return _textBrush; }
             set { _textBrush = value; OnChanged(); }
         }
-        public bool Selected { internal get { return _selected; } set { _selected = value; OnChanged(); } }
+        public bool Selected { get { return _selected; } set { _selected = value; OnChanged(); } }
         internal Diagram Diagram { get { return _diagram; } set { _diagram = value; } }
         #endregion
 

@@ -21,7 +21,8 @@ namespace XtracerConsole.Tests
             Local = Path.Combine(Root, "local");
             _copy(Path.Combine(RepositoryFolder, "stubs", "server"), Remote);
             Directory.CreateDirectory(Local);
-            Preferences = new UserPreferences(Path.Combine(Root, "preferences.xml"));
+            // The preferences the program reads, pointed at this server.
+            Preferences = new UserPreferences(Utilities.GetConfigString("preferencesFile", "preferences.xml", true));
             Preferences["alias"] = "Test";
             Preferences["serverAddress"] = "localhost";
             Preferences["remoteRootFolder"] = Remote;
@@ -29,6 +30,7 @@ namespace XtracerConsole.Tests
             Preferences["mapLocalProfiles"] = "";
             Preferences["configAccessAllVersions"] = "false";
             Preferences["grid_ports_active_selection_bg_color"] = "LightGreen";
+            Preferences.Save();
             Environment.SetEnvironmentVariable("XT_REMOTE_ROOT", Remote);
         }
 
