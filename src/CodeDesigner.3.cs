@@ -651,7 +651,7 @@ namespace XtracerConsole
         {
             if (item != null)
             {
-                RectangleF rect1 = diagramView.ClientToDoc(ClientRectangle);
+                RectangleF rect1 = diagramView.ClientToDoc(diagramView.ClientRectangle);
                 RectangleF rect2 = item.GetRepaintRect(false);
                 if (rect2.Left < rect1.Left || rect2.Right > rect1.Right ||
                     rect2.Top < rect1.Top || rect2.Bottom > rect1.Bottom)

@@ -51,11 +51,10 @@ namespace XtracerConsole
 
     private void _createDesigner()
     {
+      // The old designer is taken off the window, not disposed: its grids report selection
+      // changes while they are torn down, and its handlers would read them.
       if (_designer != null)
-      {
         panelDesigner.Controls.Remove(_designer);
-        _designer.Dispose();
-      }
       _resource = new ResourceHelper(_preferences);
       _designer = new CodeDesigner(this, _resource, _tvProfiles, _tvProfileDetails, _tvVariables, _propertyGrid, _contextMenu);
       _designer.Dock = DockStyle.Fill;
@@ -212,6 +211,7 @@ namespace XtracerConsole
     private void frmMain_FormClosed(object sender, FormClosedEventArgs e)
     {
       _shutdownMonitors();
+      panelDesigner.Controls.Remove(_designer);
     }
   }
 }

@@ -506,7 +506,7 @@ namespace MindFusion.Diagramming
             set { _destinationAnchor = value; _layPoints(); }
         }
         public PointCollection ControlPoints { get { return _controlPoints; } }
-        public MindFusion.Drawing.Pen Pen { internal get { return _pen; } set { _pen = value; OnChanged(); } }
+        public MindFusion.Drawing.Pen Pen { get { return _pen; } set { _pen = value; OnChanged(); } }
         public Orientation CascadeOrientation { internal get; set; }
         public StringAlignment TextAlignment { internal get; set; }
         public LinkTextStyle TextStyle { internal get; set; }

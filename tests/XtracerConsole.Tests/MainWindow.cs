@@ -60,10 +60,27 @@ namespace XtracerConsole.Tests
         /// </summary>
         public void Click(ShapeNode node, MouseButtons button, int clicks = 1)
         {
-            System.Drawing.Point at = View.DocToClient(new System.Drawing.PointF(node.Bounds.X + node.Bounds.Width / 2, node.Bounds.Y + node.Bounds.Height / 2));
+            Click(new System.Drawing.PointF(node.Bounds.X + node.Bounds.Width / 2, node.Bounds.Y + node.Bounds.Height / 2), button, clicks);
+        }
+
+        public void Click(System.Drawing.PointF point, MouseButtons button, int clicks = 1)
+        {
+            System.Drawing.Point at = View.DocToClient(point);
             MouseEventArgs e = new MouseEventArgs(button, clicks, at.X, at.Y, 0);
             foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
                 typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View, new object[] { e });
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Clicks a cell of a grid, once or twice, through the grid's own mouse events.
+        /// </summary>
+        public void ClickCell(string grid, int row, int column, int clicks = 1)
+        {
+            DataGridView view = Find<DataGridView>(grid);
+            view.Rows[row].Selected = true;
+            DataGridViewCellMouseEventArgs e = new DataGridViewCellMouseEventArgs(column, row, 0, 0, new MouseEventArgs(MouseButtons.Left, clicks, 0, 0, 0));
+            typeof(DataGridView).GetMethod(clicks == 1 ? "OnCellMouseClick" : "OnCellMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { e });
             Application.DoEvents();
         }
 
