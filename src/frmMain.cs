@@ -170,11 +170,10 @@ namespace XtracerConsole
           _designer.LoadProfileTracer(snt, TestItemNode(profile.Text), null, -1, (string)msg.Data);
           break;
         case "add_file":
-          // The new route file is copied beside the profile's other routes, scanned, and the
-          // profile's details rebuilt so that its routes list shows the new version.
+          // The scanner fetches the new route file beside the profile's other routes and reads
+          // it; the profile's details are rebuilt so that its routes list shows the new version.
           ProfileScanner scanner = (ProfileScanner)snt.Tag;
           string fileName = Path.Combine(_resource.XESProfileServicesLocal, (string)msg.Data);
-          Utilities.CopyFile(Path.Combine(_resource.XESProfileServicesRemote, (string)msg.Data), fileName, true);
           scanner.ScanService(fileName, -1, false);
           scanner.UpdateLatest(fileName);
           _designer.BuildProfileDetails(null, true);
