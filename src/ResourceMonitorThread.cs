@@ -157,16 +157,7 @@ namespace XtracerConsole
                     bool failed = false;
                     try
                     {
-                        string folder = string.Empty;
-                        switch (_monitorType)
-                        {
-                            case "tracers":
-                                folder = _resource.XESProfileTracerRootRemote;
-                                break;
-                            case "services":
-                                folder = _resource.XESProfileServicesRemote;
-                                break;
-                        }
+                        string folder = _watchedFolder();
                         // Assigning the field lets Shutdown turn events off from another thread.
                         // The using disposes the watcher when the wait loop ends.
                         using (_watcher = new FileSystemWatcher(folder))
@@ -188,7 +179,7 @@ namespace XtracerConsole
                             {
                                 _signal.WaitOne(_interval);
                                 _signal.Reset();
-                            } while (!_shutdown && (folder == (_monitorType == "tracers" ? _resource.XESProfileTracerRootRemote : _resource.XESProfileServicesRemote)));
+                            } while (!_shutdown && (folder == _watchedFolder()));
 
                             if (_shutdown)
                                 break;
@@ -213,6 +204,24 @@ namespace XtracerConsole
                 }
             }
             _running = false;
+        }
+        /// <summary>
+        /// The remote folder this monitor type watches for the current profile; empty for an
+        /// unknown type.
+        /// </summary>
+        private string _watchedFolder()
+        {
+            string folder = string.Empty;
+            switch (_monitorType)
+            {
+                case "tracers":
+                    folder = _resource.XESProfileTracerRootRemote;
+                    break;
+                case "services":
+                    folder = _resource.XESProfileServicesRemote;
+                    break;
+            }
+            return folder;
         }
         void watcher_Changed(object sender, FileSystemEventArgs e)
         {
