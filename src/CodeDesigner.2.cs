@@ -571,13 +571,15 @@ namespace XtracerConsole
 						if (routeNode != null)
 						{
 							// The route is reloaded only when the component belongs to a different
-							// route than the one shown. _findProfileNode is called for its side
+							// route than the one shown. The component's own route is drawn, since
+							// the route node holds the version of the trace shown, and the drawing
+							// is forced, since _loadRoute compares names alone and would keep
+							// another version drawn. _findProfileNode is called for its side
 							// effect of setting _currentProfileName.
 							if (_currentRouteName != routeNode.Text)
 							{
 								_findProfileNode(_tvSelectedCompNode);
-								s = (ScannerNodeType) routeNode.Tag;
-								_loadRoute(s, false);
+								_loadRoute(comp.Route, true);
 							}
 							_tvSelectedRouteNode   = routeNode;
 							_currentRouteName = routeNode.Text;

@@ -173,12 +173,12 @@ namespace XtracerConsole
         /// </summary>
         private bool _resolveComponentReferences()
         {
-            ProfileRouteDetails prdOld = null;
             foreach (TracerFolderInfo tfi in _traceController.Tracers)
             {
+                ProfileRouteDetails prdOld = null;
                 foreach (TracerFileInfo tfii in tfi.ListOfFiles)
                 {
-                    // The route found is reused for the next files and folders, and looked up
+                    // The route found is reused for the next files of the folder, and looked up
                     // again only when the route name changes. A file whose route is not found is
                     // skipped, and the next file tries again.
                     if (prdOld == null)

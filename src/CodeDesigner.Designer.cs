@@ -235,6 +235,7 @@ namespace XtracerConsole
       grid.BackgroundColor = System.Drawing.SystemColors.Window;
       grid.Columns.AddRange(columns);
       grid.Dock = dock;
+      grid.MultiSelect = false;
       grid.Name = name;
       grid.ReadOnly = true;
       grid.RowHeadersVisible = false;

@@ -95,6 +95,7 @@ namespace XtracerConsole
       this.tabVariables.Text = "Variables";
       this._tvVariables.Dock = System.Windows.Forms.DockStyle.Fill;
       this._tvVariables.Name = "_tvVariables";
+      this._tvVariables.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this._tvVariables_AfterSelect);
       this.splitterProperties.Dock = System.Windows.Forms.DockStyle.Bottom;
       this.splitterProperties.Name = "splitterProperties";
       this._propertyGrid.Dock = System.Windows.Forms.DockStyle.Bottom;

@@ -143,9 +143,32 @@ namespace XtracerConsole
       _designer.LoadProfileTracer(snt, TestItemNode(e.Node.Text));
     }
 
+    /// <summary>
+    /// Routes and components are shown; the profile node, which the tree selects when it takes
+    /// focus, is left alone, since handling it would rebuild the tree without its routes.
+    /// </summary>
     private void _tvProfileDetails_AfterSelect(object sender, TreeViewEventArgs e)
     {
-      _designer.TreeNodeSelected(false, e.Node);
+      ScannerNodeType snt = e.Node.Tag as ScannerNodeType;
+      if (snt != null && (snt.Type == ScannerNodeType.NodeType.route || snt.Type == ScannerNodeType.NodeType.component))
+        _designer.TreeNodeSelected(false, e.Node);
+    }
+
+    /// <summary>
+    /// An owner of a variable draws its route, redrawn even when another version of it is shown,
+    /// and a component owner is then selected on the diagram.
+    /// </summary>
+    private void _tvVariables_AfterSelect(object sender, TreeViewEventArgs e)
+    {
+      ProfileVariableHandler owner = e.Node.Tag as ProfileVariableHandler;
+      if (owner == null)
+        return;
+      ProfileRouteComponent component = owner.VarHandler as ProfileRouteComponent;
+      ProfileRouteDetails route = component == null ? owner.VarHandler as ProfileRouteDetails : component.Route;
+      if (route != null)
+        _designer.LoadRoute(route, true);
+      if (component != null)
+        _designer.SetFocusOnNode(component);
     }
 
     /// <summary>

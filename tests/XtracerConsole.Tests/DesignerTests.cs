@@ -122,12 +122,15 @@ namespace XtracerConsole.Tests
             {
                 window.Select(window.Profile("Sales"));
                 TreeNode profile = window.Find<TreeView>("_tvProfileDetails").Nodes[0];
+                // The details tree selects its profile node when it takes focus; its routes stay.
+                window.Select(profile);
+                Assert.Equal(new[] { "Orders [1]", "Orders [2]" }, _texts(window.Find<TreeView>("_tvProfileDetails").Nodes[0].Nodes).OrderBy(s => s));
 
                 window.Select(profile.Nodes.Cast<TreeNode>().Single(n => n.Text == "Orders [1]"));
                 Assert.Equal(3, window.Diagram.Nodes.Count);
 
+                // A component of another version of the shown route draws that version.
                 TreeNode orders2 = profile.Nodes.Cast<TreeNode>().Single(n => n.Text == "Orders [2]");
-                window.Select(orders2);
                 window.Select(orders2.Nodes.Cast<TreeNode>().Single(n => n.Text == "Store"));
                 Assert.Equal(7, window.Diagram.Nodes.Count);
                 Assert.True(window.Node("Store").Selected);

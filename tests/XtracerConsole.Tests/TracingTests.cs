@@ -238,9 +238,43 @@ namespace XtracerConsole.Tests
             _showFolder("20261130_170000[7]");
             Assert.Equal(new[] { "Archive", "FileIn", "Split" }, _window.Diagram.Nodes.Select(n => n.Text).OrderBy(s => s));
             Assert.Equal("Route: Orders [1]   Trace: 20261130_170000[7]", _window.Find<StatusStrip>("statusStrip1").Items[0].Text);
+            // Its steps are matched against that version, though folders of the latest come first.
+            Assert.Equal(new object[] { 2, "Orders", "Split [all]", "Archive" }, _step(1));
+            _grid("gridTracerDetails").Rows[1].Selected = true;
+            Application.DoEvents();
+            Assert.Equal(Color.Blue, ((MindFusion.Drawing.SolidBrush)_window.Node("Split").EffectiveBrush).Color);
+            Assert.Equal(new[] { "OrderType" }, _grid("gridTraceProperties").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["gridColTracePropName"].Value));
 
             _showFolder("20261201_101500");
             Assert.Equal(7, _window.Diagram.Nodes.Count);
+        }
+
+        [Fact]
+        public void AComponentOfTheLatestVersionIsDrawnOverAnOlderTrace()
+        {
+            _openSales();
+            _showFolder("20261130_170000[7]");
+            TreeNode orders2 = _window.Find<TreeView>("_tvProfileDetails").Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Orders [2]");
+
+            _window.Select(orders2.Nodes.Cast<TreeNode>().Single(n => n.Text == "Store"));
+
+            Assert.Equal(7, _window.Diagram.Nodes.Count);
+            Assert.True(_window.Node("Store").Selected);
+        }
+
+        [Fact]
+        public void AVariablesOwnerIsDrawnInItsRouteAndSelected()
+        {
+            _openSales();
+            _showFolder("20261130_170000[7]");
+            _window.Find<TabControl>("tabControl1").SelectedTab = _window.Find<TabPage>("tabVariables");
+            TreeNode dbUrl = _window.Find<GenericItemTreeView>("_tvVariables").Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "dbUrl");
+
+            _window.Select(dbUrl.Nodes.Cast<TreeNode>().Single(n => n.Text == "Orders: Store"));
+
+            Assert.Equal(7, _window.Diagram.Nodes.Count);
+            Assert.Equal(Color.Blue, ((MindFusion.Drawing.SolidBrush)_window.Node("Store").EffectiveBrush).Color);
+            Assert.Equal(new[] { "url", "user" }, _grid("gridConfig").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["gridColConfigName"].Value));
         }
 
         [Fact]
