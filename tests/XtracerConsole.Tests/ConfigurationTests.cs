@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using GenericUtilities;
 using Xunit;
 
 namespace XtracerConsole.Tests
@@ -21,12 +20,13 @@ namespace XtracerConsole.Tests
         }
 
         [Fact]
-        public void ConfigurationDialogListsEveryKeyAndSavesWhatTheUserChanged()
+        public void ConfigurationDialogListsEveryKeyAndSavesWhatTheUserChangedAcrossARestart()
         {
             int[] rows = null;
             string help = null;
             string[] choices = null;
             DialogAnswerer answerer = DialogAnswerer.Answering("Yes");
+            using (MainWindow window = new MainWindow(_server))
             using (answerer)
             using (new DialogAnswerer(form =>
             {
@@ -42,15 +42,18 @@ namespace XtracerConsole.Tests
                 return true;
             }))
             {
-                using (frmConfiguration frm = new frmConfiguration(_server.Preferences))
-                    Assert.Equal(DialogResult.OK, frm.ShowDialog());
+                ((ToolStripMenuItem)window.Find<MenuStrip>("menuStrip1").Items["mnuFile"]).DropDownItems["mnuConfiguration"].PerformClick();
             }
 
             Assert.Equal(new[] { 3, 3, 7, 2 }, rows);
             Assert.Equal(new[] { "true", "false" }, choices);
             Assert.StartsWith("Background of the port", help);
             Assert.Contains(answerer.Messages, m => m.Contains("Do you wish to save them?"));
-            Assert.Equal("Staging", _server.Preferences["alias"]);
+            using (MainWindow restarted = new MainWindow(_server))
+            {
+                Assert.True(restarted.Form.Connect());
+                Assert.Equal("Staging: localhost", restarted.Find<TreeView>("_tvProfiles").Nodes[0].Text);
+            }
         }
     }
 }

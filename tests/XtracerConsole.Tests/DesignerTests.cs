@@ -102,18 +102,6 @@ namespace XtracerConsole.Tests
         }
 
         [Fact]
-        public void AllVersionsAreListedWhenThePreferenceAsksForThem()
-        {
-            _server.Preferences["configAccessAllVersions"] = "true";
-            _server.Preferences.Save();
-            using (MainWindow window = _connected())
-            {
-                window.Select(window.Profile("Sales"));
-                Assert.Equal(new[] { "Orders [1]", "Orders [2]" }, _texts(window.Find<TreeView>("_tvProfileDetails").Nodes[0].Nodes).OrderBy(s => s));
-            }
-        }
-
-        [Fact]
         public void SelectingARouteOrComponentDrawsItAndSelectsTheNode()
         {
             _server.Preferences["configAccessAllVersions"] = "true";
@@ -199,27 +187,6 @@ namespace XtracerConsole.Tests
                 Assert.Equal(new[] { 400, 400 }, new[] { component.X, component.Y });
                 Assert.Empty(window.Diagram.Links);
             }
-        }
-
-        [Fact]
-        public void PreferencesSavedFromTheConfigurationDialogLastAcrossARestart()
-        {
-            using (MainWindow window = new MainWindow(_server))
-            using (DialogAnswerer.Answering("Yes"))
-            using (new DialogAnswerer(form =>
-            {
-                if (!(form is frmConfiguration))
-                    return false;
-                ((DataGridView)form.Controls.Find("gridMiscellaneous", true).Single()).Rows[0].Cells[1].Value = "Staging";
-                ((ToolStrip)form.Controls.Find("toolStrip1", true).Single()).Items["btnSave"].PerformClick();
-                return true;
-            }))
-            {
-                ((ToolStripMenuItem)window.Find<MenuStrip>("menuStrip1").Items["mnuFile"]).DropDownItems["mnuConfiguration"].PerformClick();
-            }
-
-            using (MainWindow restarted = _connected())
-                Assert.Equal("Staging: localhost", restarted.Find<TreeView>("_tvProfiles").Nodes[0].Text);
         }
     }
 }

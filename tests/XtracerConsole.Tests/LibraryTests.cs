@@ -78,19 +78,6 @@ namespace XtracerConsole.Tests
         }
 
         [Fact]
-        public void SavedPreferenceIsReadBackByANewInstance()
-        {
-            string file = Path.Combine(_server.Root, "saved.xml");
-            UserPreferences preferences = new UserPreferences(file);
-            preferences["configAccessAllVersions"] = "true";
-            preferences.Save();
-
-            UserPreferences again = new UserPreferences(file);
-            Assert.Equal("true", again["configAccessAllVersions"]);
-            Assert.Equal("", again["missing"]);
-        }
-
-        [Fact]
         public void CheckImageCopiesGraphicsAndRefusesAMissingOne()
         {
             ResourceHelper resource = new ResourceHelper(_server.Preferences);

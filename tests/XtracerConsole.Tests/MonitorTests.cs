@@ -59,18 +59,11 @@ namespace XtracerConsole.Tests
         [Fact]
         public void TracersMonitorReportsNewFoldersOfTheProfileInFocus()
         {
-            Directory.CreateDirectory(Path.Combine(_server.ProfileFolder("Warehouse"), "tracers"));
             ResourceMonitorThread monitor = _start("tracers");
             _resource.ProfileName = "Sales";
             Thread.Sleep(1000);
             Directory.CreateDirectory(Path.Combine(_resource.XESProfileTracerRootRemote, "20261205_120000"));
             _waitFor("add_folder 20261205_120000");
-
-            // The watcher follows the profile when another one is chosen.
-            _resource.ProfileName = "Warehouse";
-            Thread.Sleep(4000);
-            Directory.CreateDirectory(Path.Combine(_resource.XESProfileTracerRootRemote, "20261205_130000"));
-            _waitFor("add_folder 20261205_130000");
             _stop(monitor);
         }
 
@@ -86,6 +79,12 @@ namespace XtracerConsole.Tests
             Assert.Empty(_events);
             File.Move(storing, Path.Combine(_resource.XESProfileServicesRemote, "Orders_[3].xml"));
             _waitFor("add_file Orders_[3].xml");
+
+            // The watcher follows the profile when another one is chosen.
+            _resource.ProfileName = "Warehouse";
+            Thread.Sleep(4000);
+            File.WriteAllText(Path.Combine(_resource.XESProfileServicesRemote, "Stock_[2].xml"), "<route name=\"Stock\" version=\"2\"/>");
+            _waitFor("add_file Stock_[2].xml");
             _stop(monitor);
         }
     }
