@@ -213,8 +213,14 @@ namespace XtracerConsole
          _userEnvironment.SetUpList();
          // Images are found by component type, and each has a diagram node template of its own
          // at the same index as in the image list.
-         _customImages = _userEnvironment.ImageList.ToDictionary(image => image.CompType);
-         _nodes = _userEnvironment.ImageList.Select(image => new Node(null, new Shape(), image)).ToArray();
+         _customImages = new Dictionary<string, CustomImage>();
+         _nodes = new Node[_userEnvironment.ImageList.Count];
+         for (int i = 0; i < _nodes.Length; i++)
+         {
+            CustomImage image = _userEnvironment.ImageList[i];
+            _customImages.Add(image.CompType, image);
+            _nodes[i] = new Node(null, new Shape(), image);
+         }
 
          // Both stores are saved with item name "profile" and the current server address before
          // the tree is built.

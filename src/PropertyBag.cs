@@ -254,7 +254,7 @@ namespace XtracerConsole
                 get
                 {
                     Type type = _spec.TypeName == null ? null : Type.GetType(_spec.TypeName);
-                    return type ?? typeof(string);
+                    return type == null ? typeof(string) : type;
                 }
             }
             #endregion

@@ -483,7 +483,8 @@ namespace XtracerConsole
             _listOfFiles = new List<TracerFileInfo>();
             _files = new Dictionary<string, TracerFileInfo>();
             // Files are met in name order, so a data file always comes before its ".properties".
-            FileInfo[] localFiles = _folder.GetFiles().OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase).ToArray();
+            FileInfo[] localFiles = _folder.GetFiles();
+            Array.Sort(localFiles, _compareNames);
             foreach (FileInfo fileInfo in localFiles)
             {
                 if (_controller.Cancel)
@@ -518,6 +519,10 @@ namespace XtracerConsole
 
             }
             return true;
+        }
+        private static int _compareNames(FileInfo a, FileInfo b)
+        {
+            return StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name);
         }
         public TracerFileInfo FindTraceByRouteName(string name, int version = -1)
         {

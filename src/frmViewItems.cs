@@ -25,7 +25,13 @@ namespace XtracerConsole
       Controls.Add(lvItems);
       ClientSize = new Size(560, 200);
       ShowInTaskbar = false;
-      FormClosed += (sender, e) => { if (_updateEvent != null) _updateEvent("close", this); };
+      FormClosed += new FormClosedEventHandler(frmViewItems_FormClosed);
+    }
+
+    private void frmViewItems_FormClosed(object sender, FormClosedEventArgs e)
+    {
+      if (_updateEvent != null)
+        _updateEvent("close", this);
     }
 
     public EventNotification UpdateEvent

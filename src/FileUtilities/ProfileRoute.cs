@@ -58,7 +58,12 @@ namespace FileUtilities
         #region Methods
         public ProfileRouteComponent FindComponent(string name)
         {
-            return _components.Find(c => c.Name == name);
+            foreach (ProfileRouteComponent comp in _components)
+            {
+                if (comp.Name == name)
+                    return comp;
+            }
+            return null;
         }
         #endregion
     }
@@ -181,12 +186,22 @@ namespace FileUtilities
         /// </summary>
         public ProfileRouteComponentPort FindPort(ConnectorEnd end)
         {
-            return _ports.Find(p => p.Name == end.PortName);
+            foreach (ProfileRouteComponentPort port in _ports)
+            {
+                if (port.Name == end.PortName)
+                    return port;
+            }
+            return null;
         }
 
         public ProfileRouteComponentPort FindPort(string portName, ProfileRouteComponentPort.PortType type)
         {
-            return _ports.Find(p => p.Name == portName && p.Type == type);
+            foreach (ProfileRouteComponentPort port in _ports)
+            {
+                if (port.Name == portName && port.Type == type)
+                    return port;
+            }
+            return null;
         }
         #endregion
     }

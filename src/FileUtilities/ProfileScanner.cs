@@ -142,7 +142,19 @@ namespace FileUtilities
             foreach (XmlNode node in doc.SelectNodes("//config|//parameter"))
             {
                 XmlNode compNode = node.SelectSingleNode("ancestor::component");
-                ProfileRouteComponent comp = compNode == null ? null : route.Components.Find(c => c.ID == Utilities.FindValue(compNode, "id", ""));
+                ProfileRouteComponent comp = null;
+                if (compNode != null)
+                {
+                    string id = Utilities.FindValue(compNode, "id", "");
+                    foreach (ProfileRouteComponent c in route.Components)
+                    {
+                        if (c.ID == id)
+                        {
+                            comp = c;
+                            break;
+                        }
+                    }
+                }
                 foreach (Match m in _variablePattern.Matches(node.InnerText))
                 {
                     _addVariable(m.Groups[1].Value, comp == null ? (object)route : comp, comp == null ? route.Name : comp.Name);
@@ -192,7 +204,12 @@ namespace FileUtilities
                 }
                 routeName = routeName.Substring(0, idx);
             }
-            return _routes.Find(r => r.Name == routeName && (version == -1 ? r.Latest : r.Version == version));
+            foreach (ProfileRouteDetails route in _routes)
+            {
+                if (route.Name == routeName && (version == -1 ? route.Latest : route.Version == version))
+                    return route;
+            }
+            return null;
         }
 
         /// <summary>
@@ -213,17 +230,34 @@ namespace FileUtilities
 
         private void _addVariable(string name, object owner, string ownerName)
         {
-            ProfileVariableEntry entry = _variables.Find(v => v.ItemName == name);
+            ProfileVariableEntry entry = null;
+            foreach (ProfileVariableEntry v in _variables)
+            {
+                if (v.ItemName == name)
+                {
+                    entry = v;
+                    break;
+                }
+            }
             if (entry == null)
             {
-                string value = (string)_profileEnvironmentVariables.Symbols[name] ?? (string)_serverEnvironmentVariables.Symbols[name] ?? Environment.GetEnvironmentVariable(name) ?? "";
+                // The profile's value comes first, then the server's, then the environment's.
+                string value = (string)_profileEnvironmentVariables.Symbols[name];
+                if (value == null)
+                    value = (string)_serverEnvironmentVariables.Symbols[name];
+                if (value == null)
+                    value = Environment.GetEnvironmentVariable(name);
+                if (value == null)
+                    value = "";
                 entry = new ProfileVariableEntry(name, value);
                 _variables.Add(entry);
             }
-            if (!entry.Owners.Exists(h => h.VarHandler == owner))
+            foreach (ProfileVariableHandler h in entry.Owners)
             {
-                entry.Owners.Add(new ProfileVariableHandler(owner, ownerName));
+                if (h.VarHandler == owner)
+                    return;
             }
+            entry.Owners.Add(new ProfileVariableHandler(owner, ownerName));
         }
 
         private static void _copyFiles(string sourceFolder, string destFolder, string pattern)

@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
@@ -59,11 +60,15 @@ namespace GenericUtilities
             {
                 return null;
             }
-            return _symbolPattern.Replace(text, delegate(Match m)
+            StringBuilder result = new StringBuilder();
+            int last = 0;
+            foreach (Match m in _symbolPattern.Matches(text))
             {
                 string value = _lookupSymbol(m.Groups[1].Value, t1, t2);
-                return value ?? m.Value;
-            });
+                result.Append(text, last, m.Index - last).Append(value == null ? m.Value : value);
+                last = m.Index + m.Length;
+            }
+            return result.Append(text, last, text.Length - last).ToString();
         }
 
         /// <summary>
@@ -71,7 +76,8 @@ namespace GenericUtilities
         /// </summary>
         public static string GetSystemSymbol(string name)
         {
-            return ConfigurationManager.AppSettings[name] ?? "";
+            string value = ConfigurationManager.AppSettings[name];
+            return value == null ? "" : value;
         }
 
         /// <summary>
@@ -227,7 +233,8 @@ namespace GenericUtilities
                     return value;
                 }
             }
-            return ConfigurationManager.AppSettings[name] ?? Environment.GetEnvironmentVariable(name);
+            string setting = ConfigurationManager.AppSettings[name];
+            return setting == null ? Environment.GetEnvironmentVariable(name) : setting;
         }
         #endregion
     }

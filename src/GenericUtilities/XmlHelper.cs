@@ -76,7 +76,7 @@ namespace GenericUtilities
 
         private XmlNode _select(XmlNode node, string xpath, bool required)
         {
-            XmlNode n = (node ?? _xml).SelectSingleNode(xpath);
+            XmlNode n = (node == null ? _xml : node).SelectSingleNode(xpath);
             if (n == null && required)
             {
                 throw new ApplicationException(string.Format("Required element [{0}] is missing", xpath));
