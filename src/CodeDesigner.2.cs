@@ -489,6 +489,7 @@ namespace XtracerConsole
 						if ((pInfo.File.SourceComponentName == comp1.Name) &&
 							(pInfo.File.TargetComponentName == comp2.Name))
 						{
+							gridTracerDetails.ClearSelection();
 							gridTracerDetails.Rows[inx].Selected = true;
 							gridTracerDetails.FirstDisplayedScrollingRowIndex = inx;
 							break;
@@ -571,15 +572,13 @@ namespace XtracerConsole
 						if (routeNode != null)
 						{
 							// The route is reloaded only when the component belongs to a different
-							// route than the one shown. The component's own route is drawn, since
-							// the route node holds the version of the trace shown, and the drawing
-							// is forced, since _loadRoute compares names alone and would keep
-							// another version drawn. _findProfileNode is called for its side
-							// effect of setting _currentProfileName.
+							// route than the one shown. The component's own route is drawn, whatever
+							// version is shown. _findProfileNode is called for its side effect of
+							// setting _currentProfileName.
 							if (_currentRouteName != routeNode.Text)
 							{
 								_findProfileNode(_tvSelectedCompNode);
-								_loadRoute(comp.Route, true);
+								_loadRoute(comp.Route, false);
 							}
 							_tvSelectedRouteNode   = routeNode;
 							_currentRouteName = routeNode.Text;
@@ -699,6 +698,7 @@ namespace XtracerConsole
 
 							if (foInx != -1)
 							{
+								gridTraceFolders.ClearSelection();
 								gridTraceFolders.Rows[foInx].Selected = true;
 								_activateTracerDetail(foInx, forceRefresh, "BuildProfileDetails");
 							}
@@ -759,9 +759,10 @@ namespace XtracerConsole
 					else
 					{
 						// With a node given, the route is taken from the tracer's trace rather
-						// than from the current route name.
+						// than from the current route name, in the version the trace is shown with.
 						TracerFileInfo trace = tracer.FindTraceByRouteName(null, -1);
-					    _tvSelectedRouteNode = _findRouteByName(trace.RouteName);
+						ProfileRouteDetails shown = FindRoute(trace.RouteName, tracer);
+					    _tvSelectedRouteNode = _findRouteByName(trace.RouteName, shown != null ? shown.Version : -1);
                     }
 
                     if (_tvSelectedRouteNode == null)
@@ -854,6 +855,7 @@ namespace XtracerConsole
 						// tracer.
 						if ((foInx != -1) && (foInx != this._selectedTracerIndex))
 						{
+							gridTraceFolders.ClearSelection();
 							gridTraceFolders.Rows[foInx].Selected = true;
 						}
 					}
@@ -1014,6 +1016,7 @@ namespace XtracerConsole
 					inx = 0;
 
 				//Hightlight selected tracer
+				gridTracerDetails.ClearSelection();
 				gridTracerDetails.Rows[inx].Selected = true;
 
 				// Show all properties

@@ -35,6 +35,7 @@ namespace XtracerConsole
       private TreeNode _tvSelectedCompNode;
       private int _scannerID;
       private string _currentRouteName = string.Empty;
+      private ProfileRouteDetails _currentRoute;
       private string _currentProfileName = string.Empty;
       private string _currentCompName = string.Empty;
       private Dictionary<string, ShapeNodeEx> _installedNodes = new Dictionary<string, ShapeNodeEx>();
@@ -329,9 +330,9 @@ namespace XtracerConsole
       private bool _loadRoute(ProfileRouteDetails route, bool refresh = false)
       {
          WriteLog("_loadRoute_2");
-         // Reselecting the route already drawn returns early without redrawing, unless refresh is
-         // set.
-         if (!refresh && _currentRouteName == route.Name)
+         // Reselecting the very route already drawn returns early without redrawing, unless refresh
+         // is set; another version of it is drawn.
+         if (!refresh && _currentRouteName == route.Name && _currentRoute == route)
          {
             return true;
          }
@@ -616,6 +617,7 @@ namespace XtracerConsole
          // This is set only after drawing finishes, so the early return above applies only to a
          // fully drawn route.
          _currentRouteName = route.Name;
+         _currentRoute = route;
          _ = gridTracerDetails.Focused;
          // Focus moves to the trace grid only when it has rows.
          if (gridTracerDetails.Rows.Count > 0)

@@ -61,9 +61,31 @@ namespace XtracerConsole.Tests
             return _window.Find<ToolStrip>("toolStrip1").Items[name].Text;
         }
 
+        /// <summary>
+        /// Chooses a route in the details tree, then checks the one trace folder selected and a
+        /// node drawn.
+        /// </summary>
+        private void _chooseRoute(string route, string folder, string node)
+        {
+            _window.Select(_window.Find<TreeView>("_tvProfileDetails").Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == route));
+            Assert.Equal(new[] { folder }, _grid("gridTraceFolders").SelectedRows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["gridColTracerDateTime"].Value));
+            Assert.Contains(node, _window.Diagram.Nodes.Select(n => n.Text));
+        }
+
         private DiagramLink _link(string from, string to)
         {
             return _window.Diagram.Links.Single(l => l.Origin.Text == from && l.Destination.Text == to);
+        }
+
+        /// <summary>
+        /// Clicks the middle of a link's first segment, away from the nodes at its ends.
+        /// </summary>
+        private void _clickLink(string from, string to)
+        {
+            DiagramLink link = _link(from, to);
+            PointF start = link.ControlPoints.GetAt(0);
+            PointF end = link.ControlPoints.GetAt(1);
+            _window.Click(new PointF((start.X + end.X) / 2, (start.Y + end.Y) / 2), MouseButtons.Left);
         }
 
         [Fact]
@@ -102,14 +124,27 @@ namespace XtracerConsole.Tests
             // The step's node, out of sight at first, is scrolled into view.
             Assert.True(_window.View.ClientToDoc(_window.View.ClientRectangle).Contains(_window.Node("Store").Bounds));
 
-            // A link selects the step that went along it, a node its first step.
-            _window.Click(_link("Split", "Render").ControlPoints.GetAt(0) + new SizeF(4, 0), MouseButtons.Left);
-            Assert.Equal(1, _grid("gridTracerDetails").SelectedRows[0].Index);
+            // A node selects its first step.
             _window.Click(_window.Node("Render"), MouseButtons.Left);
             Assert.Equal(2, _grid("gridTracerDetails").CurrentCell.RowIndex);
             // A clicked node's links that no step of the trace went along turn brown.
             _window.Click(_window.Node("Split"), MouseButtons.Left);
             Assert.Equal(new[] { Color.Blue, Color.Brown }, new[] { _link("Split", "Render").Pen.Color, _link("Split", "Prioritize").Pen.Color });
+        }
+
+        [Fact]
+        public void ALinkSelectsTheStepThatWentAlongItAgainAfterAnotherLinks()
+        {
+            _openSales();
+            _showFolder("20261201_113000");
+
+            _clickLink("Split", "Render");
+            Assert.Equal(1, _grid("gridTracerDetails").SelectedRows[0].Index);
+            _clickLink("FileIn", "Split");
+            Assert.Equal(new[] { 0 }, _grid("gridTracerDetails").SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index));
+            Assert.Equal(Color.Blue, ((MindFusion.Drawing.SolidBrush)_window.Node("FileIn").EffectiveBrush).Color);
+            _clickLink("Split", "Render");
+            Assert.Equal(Color.Blue, _link("Split", "Render").Pen.Color);
         }
 
         [Fact]
@@ -247,6 +282,21 @@ namespace XtracerConsole.Tests
 
             _showFolder("20261201_101500");
             Assert.Equal(7, _window.Diagram.Nodes.Count);
+        }
+
+        [Fact]
+        public void ChoosingARouteVersionShowsItsTraceAndDrawsThatVersion()
+        {
+            string services = Path.Combine(_server.ProfileFolder("Sales"), "services");
+            File.WriteAllText(Path.Combine(services, "Orders_[3].xml"), File.ReadAllText(Path.Combine(services, "Orders_[1].xml"))
+                .Replace("version=\"1\"", "version=\"3\"").Replace("name=\"Archive\"", "name=\"Archive3\""));
+            _openSales();
+
+            _chooseRoute("Orders [1]", "20261130_170000[7]", "Archive");
+            _chooseRoute("Orders [2]", "20261201_113000", "Prioritize");
+            _chooseRoute("Orders [1]", "20261130_170000[7]", "Archive");
+            _chooseRoute("Orders [3]", "20261201_113000", "Archive3");
+            Assert.Equal(3, _window.Diagram.Nodes.Count);
         }
 
         [Fact]
