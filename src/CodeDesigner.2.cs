@@ -626,10 +626,11 @@ namespace XtracerConsole
 					if (selNode != null)
 					{
 						_tvSelectedProfileNode = selNode;
-						// Clearing the route name means a new profile starts at its first route.
-						// With selNode null the previous route name is kept, and
+						// Clearing the route name and node means a new profile starts at its first
+						// route. With selNode null the previous route name is kept, and
 						// _findRouteByName(null) reselects it.
 						_currentRouteName = string.Empty;
+						_tvSelectedRouteNode = null;
 					}
 
 					// Publishes the profile name as a user symbol for later text translation.
@@ -700,7 +701,7 @@ namespace XtracerConsole
 							{
 								gridTraceFolders.ClearSelection();
 								gridTraceFolders.Rows[foInx].Selected = true;
-								_activateTracerDetail(foInx, forceRefresh, "BuildProfileDetails");
+								_activateTracerDetail(-1, forceRefresh, "BuildProfileDetails");
 							}
 							else
 							{
@@ -1048,8 +1049,8 @@ namespace XtracerConsole
 
 				Rectangle pp = new Rectangle (x, y, w, h);
 
-				Pen pen = new Pen (pt.Color, (float)width);
-				e.Graphics.DrawRectangle(pen, pp);
+				using (Pen pen = new Pen (pt.Color, (float)width))
+					e.Graphics.DrawRectangle(pen, pp);
 			}
 		}
 

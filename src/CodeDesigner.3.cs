@@ -218,7 +218,7 @@ namespace XtracerConsole
 
                                 if (value.EndsWith(compPrefix))
                                 {
-                                    string value2 = value.Replace(compPrefix, "");
+                                    string value2 = value.Substring(0, value.Length - compPrefix.Length);
                                     if (value2 == comp.Name)
                                     {
                                         found = true;
@@ -467,13 +467,13 @@ namespace XtracerConsole
                 TracerFolderInfo tfi = gridTraceFolders.Rows[e.RowIndex].Tag as TracerFolderInfo;
                 TracerFileInfo tfii = null;
                 // Falls back to the first details row when none is selected. A file is passed only
-                // when that row's tag is a FileNodeConnector.
+                // when that row's tag is a FileNodeConnector, so an empty details grid passes none.
                 int index = 0;
                 if(gridTracerDetails.SelectedRows.Count > 0)
                 {
                     index = gridTracerDetails.SelectedRows[0].Index;
                 }
-                FileNodeConnector fnc = gridTracerDetails.Rows[index].Tag as FileNodeConnector;
+                FileNodeConnector fnc = gridTracerDetails.Rows.Count > index ? gridTracerDetails.Rows[index].Tag as FileNodeConnector : null;
                 if (fnc != null)
                 {
                     tfii = fnc.File;
@@ -516,6 +516,7 @@ namespace XtracerConsole
                     }
                 }
                 frmGen.ShowDialog();
+                frmGen.Dispose();
             }
         }
 

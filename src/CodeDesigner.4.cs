@@ -58,7 +58,7 @@ namespace XtracerConsole
           if (stx != -1)
           {
             substStart = "PrpExists";
-            substText = "{PrpExists";
+            substText = "[PrpExists";
           }
         }
         if (stx == -1)

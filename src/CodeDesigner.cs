@@ -630,9 +630,9 @@ namespace XtracerConsole
 
       private bool _addNode(int index, int X, int Y, ProfileRouteComponent comp = null)
       {
-         // PointToClient treats X and Y as screen coordinates before they become document
-         // coordinates. The result therefore depends on where diagramView sits on screen.
-         System.Drawing.Point point = diagramView.PointToClient(new System.Drawing.Point(X, Y));
+         // X and Y are the component's own coordinates, taken as a point of the view, so the
+         // node lands in the same place wherever the window sits on screen.
+         System.Drawing.Point point = new System.Drawing.Point(X, Y);
          PointF dpf = diagramView.ClientToDoc(new System.Drawing.Point(point.X, point.Y));
          // _nodes and _userEnvironment.ImageList are read with the same index, so both must stay
          // in the same order.

@@ -195,6 +195,17 @@ namespace XtracerConsole
 		}
 		public void Save()
 		{
+			// The settings Open read are written back first, so changes made through the setters
+			// are kept.
+			XmlNode projNode = _projectDoc.XML.SelectSingleNode("//project");
+			projNode.SelectSingleNode("files/designerFile").InnerText = _designerFileName;
+			projNode.SelectSingleNode("files/appServerFile").InnerText = _appServerFileName;
+			XmlElement scroll = (XmlElement)projNode.SelectSingleNode("options/scrollControl");
+			if (scroll != null)
+			{
+				scroll.SetAttribute("byLine", _scrollByLine ? "true" : "false");
+				scroll.SetAttribute("value", _scrollByLineValue.ToString());
+			}
 			_projectDoc.XML.Save(_projectFileName);
 		}
 		public void SaveAs(string newFileName)
@@ -328,6 +339,9 @@ namespace XtracerConsole
 			}
 			else if (node.Class == ("Rule"))
 			{
+				// Written the way FindObject looks rules up.
+				obj = _nodesDoc.CreateNode(XmlNodeType.Element, "rules", "");
+				_addAttribute(obj, "name", node.Name);
 			}
 			else
 			{
@@ -368,9 +382,8 @@ namespace XtracerConsole
 					else if (oval is DateTime)
 					{
 						DateTime tmp = (DateTime)oval;
-						// Both parts follow the current culture and are joined with nothing
-						// between them.
-						val = tmp.ToShortDateString() + tmp.ToLongTimeString();
+						// Both parts follow the current culture and are joined with a space.
+						val = tmp.ToShortDateString() + " " + tmp.ToLongTimeString();
 					}
 					else if (oval is NodePropComboBox)
 					{

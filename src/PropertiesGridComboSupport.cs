@@ -98,7 +98,7 @@ namespace XtracerConsole
 						else if(_spec.TypeName == "DateTime")
 							this[_spec.Name] = DateTime.MinValue;
 						else if(_spec.TypeName == "int" || _spec.TypeName == "long")
-							this[_spec.Name] = 0;
+							this[_spec.Name] = (_spec.TypeName == "long") ? (object)0L : 0;
 						else if(_spec.OriginalType == "list")
 						{
 							NodePropComboBox comboBox = new NodePropComboBox(_spec.Choices);

@@ -508,7 +508,7 @@ namespace XtracerConsole
                     {
                         localTracerFileInfo = new TracerFileInfo(this);
                         _listOfFiles.Add(localTracerFileInfo);
-                        _files.Add(localTracerFileInfo.FileName, localTracerFileInfo);
+                        _files.Add(baseName, localTracerFileInfo);
                     }
                     localTracerFileInfo.PropFile = fileInfo;
                 }

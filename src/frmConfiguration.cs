@@ -181,13 +181,13 @@ namespace XtracerConsole
       bool changeMade = false;
       // Two passes over the same four grids: pass 0 only detects whether any value differs from
       // its load-time copy, and pass 1, reached only after the user answers Yes, writes every row
-      // back to the preferences, changed or not.
+      // back to the preferences, changed or not. A cleared cell reads as "".
       for (int pass = 0; pass < 2; pass++)
       {
         for (int idx = 0; idx < this.gridMapping.Rows.Count; idx++)
         {
           string paramName = (string)this.gridMapping.Rows[idx].Cells[0].Value;
-          string paramVal = (string)this.gridMapping.Rows[idx].Cells[1].Value;
+          string paramVal = Convert.ToString(this.gridMapping.Rows[idx].Cells[1].Value);
           // Column 2 is the hidden SavedValue column filled at load, so this compares against the
           // value shown when the dialog opened.
           string oldVal = (string)this.gridMapping.Rows[idx].Cells[2].Value;
@@ -203,7 +203,7 @@ namespace XtracerConsole
         for (int idx = 0; idx < this.gridPreferences.Rows.Count; idx++)
         {
           string paramName = (string)this.gridPreferences.Rows[idx].Cells[0].Value;
-          string paramVal = (string)this.gridPreferences.Rows[idx].Cells[1].Value;
+          string paramVal = Convert.ToString(this.gridPreferences.Rows[idx].Cells[1].Value);
           string oldVal = (string)this.gridPreferences.Rows[idx].Cells[2].Value;
           if (pass == 1)
           {
@@ -217,7 +217,7 @@ namespace XtracerConsole
         for (int idx = 0; idx < this.gridLocalStorage.Rows.Count; idx++)
         {
           string paramName = (string)this.gridLocalStorage.Rows[idx].Cells[0].Value;
-          string paramVal = (string)this.gridLocalStorage.Rows[idx].Cells[1].Value;
+          string paramVal = Convert.ToString(this.gridLocalStorage.Rows[idx].Cells[1].Value);
           string oldVal = (string)this.gridLocalStorage.Rows[idx].Cells[2].Value;
           if (pass == 1)
           {
@@ -231,7 +231,7 @@ namespace XtracerConsole
         for (int idx = 0; idx < this.gridMiscellaneous.Rows.Count; idx++)
         {
           string paramName = (string)this.gridMiscellaneous.Rows[idx].Cells[0].Value;
-          string paramVal = (string)this.gridMiscellaneous.Rows[idx].Cells[1].Value;
+          string paramVal = Convert.ToString(this.gridMiscellaneous.Rows[idx].Cells[1].Value);
           string oldVal = (string)this.gridMiscellaneous.Rows[idx].Cells[2].Value;
           if (pass == 1)
           {

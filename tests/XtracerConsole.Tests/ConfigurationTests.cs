@@ -38,6 +38,8 @@ namespace XtracerConsole.Tests
                 help = form.Controls.Find("lblHelpTextPref", true).Single().Text;
                 DataGridView misc = _grid(form, "gridMiscellaneous");
                 misc.Rows[0].Cells[1].Value = "Staging";
+                // A cleared cell holds DBNull.
+                _grid(form, "gridMapping").Rows[2].Cells[1].Value = DBNull.Value;
                 ((ToolStrip)form.Controls.Find("toolStrip1", true).Single()).Items["btnSave"].PerformClick();
                 return true;
             }))

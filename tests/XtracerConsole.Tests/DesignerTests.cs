@@ -185,6 +185,8 @@ namespace XtracerConsole.Tests
                 ShapeNode take = window.Diagram.Nodes.Cast<ShapeNode>().Single();
                 ProfileRouteComponent component = (ProfileRouteComponent)take.Tag;
                 Assert.Equal(new[] { 400, 400 }, new[] { component.X, component.Y });
+                // Where the window sits on screen does not move the node.
+                Assert.Equal(window.View.ClientToDoc(new Point(400, 400)), take.Bounds.Location);
                 Assert.Empty(window.Diagram.Links);
             }
         }

@@ -16,7 +16,7 @@ namespace XtracerConsole.Tests
         {
             Directory.CreateDirectory(_folder);
             File.WriteAllText(_path("system.xml"),
-                "<classes><class name=\"Decision\" id=\"1\"/><class name=\"Order\" id=\"2\" title=\"Order\"><properties>" +
+                "<classes><class name=\"Decision\" id=\"1\"/><class name=\"Rule\" id=\"3\"/><class name=\"Order\" id=\"2\" title=\"Order\"><properties>" +
                 "<property name=\"customer\" type=\"string\" description=\"Who ordered\"/><property name=\"express\" type=\"bool\"/>" +
                 "<property name=\"quantity\" type=\"int\"/><property name=\"total\" type=\"long\"/><property name=\"due\" type=\"DateTime\"/>" +
                 "<property name=\"channel\" type=\"list\" choice=\"web|phone\"/><property name=\"secret\" type=\"password\" readOnly=\"yes\"/>" +
@@ -77,6 +77,7 @@ namespace XtracerConsole.Tests
             NodeInfo intakeInfo = new NodeInfo(order);
             intakeInfo.Properties["customer"] = "ACME";
             intakeInfo.Properties["quantity"] = 5;
+            intakeInfo.Properties["due"] = new DateTime(2026, 12, 1, 9, 30, 0);
             ((NodePropComboBox)intakeInfo.Properties["channel"]).Value = "phone";
             intakeInfo.OutputPorts = "<outputPorts><output name=\"ok\"><gridData><when>total &gt; 10</when></gridData></output></outputPorts>";
             AnchorInfo ok = new AnchorInfo("out", 2, 1, false, "ok");
@@ -91,19 +92,25 @@ namespace XtracerConsole.Tests
 
             config.CreateObject(intake);
             config.CreateObject(check);
+            config.CreateObject(_node(diagram, "Checks", new NodeInfo(config.FindClassInfo("Rule", true))));
             config.SaveObjects();
+            config.ScrollByLineValue = 5;
+            config.Save();
 
             System.Xml.XmlDocument saved = new System.Xml.XmlDocument();
             saved.Load(_path("flow.xml"));
             Assert.NotNull(saved.SelectSingleNode("/objects/object[@class='Order']/output[@name='ok'][@anchorId='1'][decision/when='total > 10']/targets/target[@name='Check']"));
             Assert.NotNull(saved.SelectSingleNode("/objects/decision[@name='Check'][then/targets/target/@name='Ship'][otherwise/targets/target/@name='Intake']"));
+            Assert.NotNull(saved.SelectSingleNode("/objects/rules[@name='Checks']"));
 
-            ProjectConfig reopened = new ProjectConfig(_project("system.xml"));
+            ProjectConfig reopened = new ProjectConfig(_path("project.xml"));
             Assert.False(reopened.NeedToReload);
+            Assert.Equal(5, reopened.ScrollByLineValue);
             NodeInfo read = reopened.FindObject(intake);
             Assert.Equal("Order", read.Class);
             Assert.Equal("ACME", read.Properties["customer"]);
             Assert.Equal("5", read.Properties["quantity"]);
+            Assert.Equal(new DateTime(2026, 12, 1, 9, 30, 0), DateTime.Parse((string)read.Properties["due"]));
             Assert.Equal("phone", ((NodePropComboBox)read.Properties["channel"]).Value);
             Assert.Contains("<when>total &gt; 10</when>", read.OutputPorts);
             Assert.Contains("Ship", reopened.FindObject(check).Condition);

@@ -82,6 +82,12 @@ namespace XtracerConsole.Tests
 
             Assert.Equal(steps, tracer.ListOfFiles.Select(f => f.FileName));
             Assert.All(tracer.ListOfFiles, f => Assert.Equal("express", f.FindProperty("OrderType")));
+
+            // Properties files whose data files are missing do not stop the load.
+            File.WriteAllText(Path.Combine(folder, "004_Orders_From_(Store_out)_To_(Archive).dat.properties"), "#XESRouteName=Orders\n");
+            File.WriteAllText(Path.Combine(folder, "005_Orders_From_(Store_error)_To_(Rejects).dat.properties"), "#XESRouteName=Orders\n");
+            Assert.True(tracer.LoadTraces());
+            Assert.Equal(5, tracer.ListOfFiles.Count);
         }
 
         [Fact]

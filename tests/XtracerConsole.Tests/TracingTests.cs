@@ -215,7 +215,14 @@ namespace XtracerConsole.Tests
         [Fact]
         public void ATraceTakenAsTestItemStaysTicked()
         {
+            // A folder the server has only just made holds no steps yet.
+            Directory.CreateDirectory(Path.Combine(_server.ProfileFolder("Sales"), "tracers", "20261205_080000"));
             _openSales();
+            _showFolder("20261205_080000");
+            using (DialogAnswerer.Answering("Yes"))
+                _window.ClickCell("gridTraceFolders", _folderRow("20261205_080000"), 0);
+            Assert.Equal(true, _grid("gridTraceFolders").Rows[_folderRow("20261205_080000")].Cells["gridColTracerAcquired"].Value);
+
             DialogAnswerer answerer = DialogAnswerer.Answering("Yes");
             using (answerer)
                 _window.ClickCell("gridTraceFolders", _folderRow("20261201_113000"), 0);
@@ -234,12 +241,17 @@ namespace XtracerConsole.Tests
         [Fact]
         public void NewTracesAndRouteVersionsOnTheServerAppear()
         {
+            // The newest folder holds a trace of another route only.
+            string other = Path.Combine(_server.ProfileFolder("Sales"), "tracers", "20261206_080000", "001_Stock_From_(Receive_out)_To_(Shelve).dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(other));
+            File.WriteAllText(other, "<stock/>");
+            File.WriteAllText(other + ".properties", "#XESRouteName=Stock\n");
             _openSales();
             Thread.Sleep(1000);
             string folder = Path.Combine(_server.ProfileFolder("Sales"), "tracers", "20261207_090000");
             Directory.CreateDirectory(folder);
             File.Copy(Path.Combine(_server.ProfileFolder("Sales"), "tracers", "20261201_101500", "001_Orders_From_(FileIn_out)_To_(Split).dat"), Path.Combine(folder, "001_Orders_From_(FileIn_out)_To_(Split).dat"));
-            for (int i = 0; i < 50 && _grid("gridTraceFolders").Rows.Count < 4; i++)
+            for (int i = 0; i < 50 && _grid("gridTraceFolders").Rows.Count < 5; i++)
             {
                 Thread.Sleep(100);
                 Application.DoEvents();
@@ -250,7 +262,7 @@ namespace XtracerConsole.Tests
             row.Selected = true;
             Application.DoEvents();
             Assert.Equal(Color.Black, row.DefaultCellStyle.ForeColor);
-            Assert.Equal("4 traces are under review", _label("lblUpdates"));
+            Assert.Equal("5 traces are under review", _label("lblUpdates"));
 
             string services = Path.Combine(_server.ProfileFolder("Sales"), "services");
             string text = File.ReadAllText(Path.Combine(services, "Orders_[1].xml")).Replace("name=\"Orders\" version=\"1\"", "name=\"Returns\" version=\"1\"");
@@ -264,6 +276,9 @@ namespace XtracerConsole.Tests
                 Application.DoEvents();
             }
             Assert.Contains("Returns [1]", details.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            // The route's first trace folder is shown from its first step.
+            Assert.Equal(new[] { "20261201_113000" }, _grid("gridTraceFolders").SelectedRows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["gridColTracerDateTime"].Value));
+            Assert.Equal(new[] { 0 }, _grid("gridTracerDetails").SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index));
         }
 
         [Fact]
