@@ -252,8 +252,9 @@ namespace XtracerConsole
                     {
                         XmlNode n1 = null;
                         // A folder counts as acquired when the configuration node has a tracer
-                        // property whose folderName equals the folder name.
-                        XmlNode n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName='{0}']", tLocal.Name));
+                        // property whose folderName equals the folder name. The name is quoted
+                        // with '"', which a Windows folder name cannot hold, so an apostrophe in it is kept.
+                        XmlNode n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName=\"{0}\"]", tLocal.Name));
                         if ((n2 == null) && tLocal.Name.EndsWith("]"))
                         {
                             //
@@ -332,7 +333,7 @@ namespace XtracerConsole
             {
                 foreach (TracerFolderInfo tracerInfo in _tracers)
                 {
-                    XmlNode n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName='{0}']", tracerInfo.Folder.Name));
+                    XmlNode n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName=\"{0}\"]", tracerInfo.Folder.Name));
                     if (n2 != null)
                     {
                         tracerInfo.Acquired = true;
