@@ -632,8 +632,7 @@ namespace XtracerConsole
       {
          // X and Y are the component's own coordinates, taken as a point of the view, so the
          // node lands in the same place wherever the window sits on screen.
-         System.Drawing.Point point = new System.Drawing.Point(X, Y);
-         PointF dpf = diagramView.ClientToDoc(new System.Drawing.Point(point.X, point.Y));
+         PointF dpf = diagramView.ClientToDoc(new System.Drawing.Point(X, Y));
          // _nodes and _userEnvironment.ImageList are read with the same index, so both must stay
          // in the same order.
          Node node = _nodes[index];
