@@ -255,7 +255,7 @@ namespace XtracerConsole
 			}
 
 			XmlNode obj = null;
-			bool isDecisionNode = node.Class == ("Decision");
+			bool isDecisionNode = node.Class == "Decision";
 
 			// Replace special node with appropriate executable node
 			if(isDecisionNode) 
@@ -294,11 +294,11 @@ namespace XtracerConsole
 						{
 							if (s.Length == 0)
 							{
-								s = ("Yes");
+								s = "Yes";
 							}
 							else
 							{
-								s = (s == ("Yes")) ? ("No") : ("Yes");
+								s = (s == "Yes") ? "No" : "Yes";
 							}
 						}
 						else
@@ -306,10 +306,10 @@ namespace XtracerConsole
 							s = dl.Text;
 						}
 
-						XmlNode link = _addNode(obj, (s == ("Yes")) ? ("then") : ("otherwise"), "");
-						XmlNode ttargets = _addNode(link, "targets", "");
-						XmlNode ttarget = _addNode(ttargets, "target", "");
-						_addAttribute(ttarget, "name", destination.Text);
+						XmlNode link = _addNode(obj, (s == "Yes") ? "then" : "otherwise", "");
+						XmlNode targets = _addNode(link, "targets", "");
+						XmlNode target = _addNode(targets, "target", "");
+						_addAttribute(target, "name", destination.Text);
 					}
 				}
 				
@@ -337,7 +337,7 @@ namespace XtracerConsole
 					}
 				}
 			}
-			else if (node.Class == ("Rule"))
+			else if (node.Class == "Rule")
 			{
 				// Written the way FindObject looks rules up.
 				obj = _nodesDoc.CreateNode(XmlNodeType.Element, "rules", "");
@@ -454,20 +454,20 @@ namespace XtracerConsole
 							if (n.InnerXml.Length > 0)
 							{
 								// Process port descriptor
-								XmlDocument left = new XmlDocument();
-								left.LoadXml(n.OuterXml);
+								XmlDocument portDoc = new XmlDocument();
+								portDoc.LoadXml(n.OuterXml);
 								
 								// Check for whether there is a decision associated
 								// with this port
 
-								XmlNode port = left.SelectSingleNode("//gridData/when");
-								if (port != null)
+								XmlNode portWhen = portDoc.SelectSingleNode("//gridData/when");
+								if (portWhen != null)
 								{
 									// Process list of outgoing links and add them
 									XmlNode cond = _addNode(outp, "decision", "");
 									XmlNode ccond = _addNode(cond, "when", "");
 									
-									ccond.InnerXml = port.InnerXml;
+									ccond.InnerXml = portWhen.InnerXml;
 
 									XmlNode pn = null;
 									// Targets are only the links whose AnchorInfo tag names this
@@ -482,21 +482,21 @@ namespace XtracerConsole
 											{
 												pn = _addNode(outp, "targets", "");
 											}
-											XmlNode ttarget = _addNode(pn, "target", "");
-											_addAttribute(ttarget, "name", ((ShapeNode)dl.Destination).Text);
+											XmlNode target = _addNode(pn, "target", "");
+											_addAttribute(target, "name", ((ShapeNode)dl.Destination).Text);
 										}
 									}
 								}
 								
 								// Process object's variable list
-								XmlNode ovar = left.SelectSingleNode("//gridData/varList");
+								XmlNode ovar = portDoc.SelectSingleNode("//gridData/varList");
 								if (ovar != null)
 								{
 									XmlNode varlist = _addNode(outp, "varList", "");
 									varlist.InnerXml = ovar.InnerXml;
 								}
 
-								XmlNode os = left.SelectSingleNode("//gridData/script");
+								XmlNode os = portDoc.SelectSingleNode("//gridData/script");
 								if (os != null)
 								{
 									XmlNode script = _addNode(outp, "script", "");
@@ -526,7 +526,7 @@ namespace XtracerConsole
 		public NodeInfo FindObject(DiagramNode dn)
 		{
 			ShapeNode shape = (ShapeNode)dn;
-			string name = string.Empty;
+			string className = string.Empty;
 			// The shape text is the lookup key, and SelectSingleNode returns the first match.
 			// Objects are searched first, then decisions, distributors and rules.
 			XmlNode n = _nodesDoc.SelectSingleNode(string.Format("/objects/object[properties/name=\"{0}\"]", shape.Text));
@@ -535,35 +535,35 @@ namespace XtracerConsole
 				n = _nodesDoc.SelectSingleNode(string.Format("/objects/decision[@name=\"{0}\"]", shape.Text));
 				if (n != null)
 				{
-					name = "Decision";
+					className = "Decision";
 				}
 				else
 				{
 					n = _nodesDoc.SelectSingleNode(string.Format("/objects/distributor[@name=\"{0}\"]", shape.Text));
 					if (n != null)
 					{
-						name = "Distributor";
+						className = "Distributor";
 					}
 					else
 					{
 						n = _nodesDoc.SelectSingleNode(string.Format("/objects/rules[@name=\"{0}\"]", shape.Text));
 						if (n != null)
 						{
-							name = "Rules";
+							className = "Rules";
 						}
 					}
 				}
 			}
 			else
 			{
-				name = Utilities.FindValue(n, "class");
+				className = Utilities.FindValue(n, "class");
 			}
 
-			if (n != null && name.Length > 0)
+			if (n != null && className.Length > 0)
 			{
 				// The class is always looked up among system classes, so a name found only in user
 				// types yields null.
-				ClassInfo ci = FindClassInfo(name, true);
+				ClassInfo ci = FindClassInfo(className, true);
 				if (ci != null)
 				{
 					NodeInfo ni = new NodeInfo(ci);
@@ -572,7 +572,7 @@ namespace XtracerConsole
 					// The condition is rebuilt from the first when, then and otherwise elements
 					// only. Any further then or otherwise branches written by CreateObject are not
 					// read back.
-					if (name == ("Decision"))
+					if (className == "Decision")
 					{
 						string s = string.Empty;
 						XmlNode when = n.SelectSingleNode("when");
@@ -603,7 +603,7 @@ namespace XtracerConsole
 							ni.Script = sc.OuterXml;
 						}
 					}
-					else if (!(name == ("Distributor")) && !(name == ("Rules")))
+					else if (!(className == "Distributor") && !(className == "Rules"))
 					{
 						XmlNodeList nl = n.SelectNodes("properties/*");
 						foreach (XmlNode xn in nl)
@@ -611,16 +611,16 @@ namespace XtracerConsole
 							// For ordinary objects varList is stored under properties, while
 							// decisions keep it directly under the decision element; CreateObject
 							// writes it the same way.
-							if (xn.Name == ("varList"))
+							if (xn.Name == "varList")
 							{
 								ni.CommonVariables = xn.OuterXml;
 							}
-							else if (xn.Name != ("name"))
+							else if (xn.Name != "name")
 							{
 								// Every stored property other than name and varList must be
 								// defined by the class, otherwise p is null.
-								PropertySpec p = (PropertySpec)ci[xn.Name];
-								if (p.TypeName == ("List"))
+								PropertySpec p = ci[xn.Name];
+								if (p.TypeName == "List")
 								{
 									object oval = ni.Properties[xn.Name];
 									
@@ -637,13 +637,13 @@ namespace XtracerConsole
 							}
 						}
 
-						XmlNode nots = n.SelectSingleNode("script");
-						if (nots != null)
+						XmlNode scriptNode = n.SelectSingleNode("script");
+						if (scriptNode != null)
 						{
-							ni.Script = nots.OuterXml;
+							ni.Script = scriptNode.OuterXml;
 						}
 
-						string s = ("<outputPorts>");
+						string s = "<outputPorts>";
 						nl = n.SelectNodes("output");
 						foreach (XmlNode xn in nl)
 						{
@@ -655,9 +655,9 @@ namespace XtracerConsole
 							// copied unchanged.
 							if (op != null || ov != null || os != null)
 							{
-								s += ("<output name=\"");
+								s += "<output name=\"";
 								s += Utilities.FindValue(xn, "name");
-								s += ("\">");
+								s += "\">";
 								NodeInfo tmp = new NodeInfo();
 								if (op != null)
 								{
@@ -674,14 +674,14 @@ namespace XtracerConsole
 									tmp.Script = os.OuterXml;
 									s += tmp.Script;
 								}
-								s += ("</output>");
+								s += "</output>";
 							}
 							else
 							{
 								s += xn.OuterXml;
 							}
 						}
-						s += ("</outputPorts>");
+						s += "</outputPorts>";
 						ni.OutputPorts = s;
 					}
 					return ni;
@@ -694,17 +694,16 @@ namespace XtracerConsole
 			ShapeNode shape = (ShapeNode)dn;
 			// The index i is matched against the anchorId attribute, searching objects before
 			// decisions. Missing id or anchorId values read as 0.
-			XmlNode n = _nodesDoc.SelectSingleNode(string.Format("/objects/object[properties/name=\"{0}\"]/{1}[@anchorId=\"{2}\"]", shape.Text, incoming ? ("input") : ("output"), i.ToString()));
+			XmlNode n = _nodesDoc.SelectSingleNode(string.Format("/objects/object[properties/name=\"{0}\"]/{1}[@anchorId=\"{2}\"]", shape.Text, incoming ? "input" : "output", i.ToString()));
 			if (n == null)
 			{
-				n = _nodesDoc.SelectSingleNode(string.Format("/objects/decision[@name=\"{0}\"]/{1}[@anchorId=\"{2}\"]", shape.Text, (incoming ? ("input") : ("output")), i.ToString()));
+				n = _nodesDoc.SelectSingleNode(string.Format("/objects/decision[@name=\"{0}\"]/{1}[@anchorId=\"{2}\"]", shape.Text, (incoming ? "input" : "output"), i.ToString()));
 			}
 			if (n != null)
 			{
-				AnchorInfo ai = new AnchorInfo(Utilities.FindValue(n, "style"), 
+				return new AnchorInfo(Utilities.FindValue(n, "style"), 
 					Utilities.FindValueNumber(n, "id", 0), 
 					Utilities.FindValueNumber(n, "anchorId", 0), incoming, Utilities.FindValue(n, "name"));
-				return ai;
 			}
 			return null;
 		}
@@ -821,15 +820,15 @@ namespace XtracerConsole
 						
 			// Values other than "in", "out" and "both" fall back to inbound. The loader passes
 			// "both" as the default.
-			if (conn == ("in"))
+			if (conn == "in")
 			{
 				_connectors = ConnectorsAllowed.inbound;
 			}
-			else if (conn == ("out"))
+			else if (conn == "out")
 			{
 				_connectors = ConnectorsAllowed.outbound;
 			}
-			else if (conn == ("both"))
+			else if (conn == "both")
 			{
 				_connectors = ConnectorsAllowed.both;
 			}
@@ -857,11 +856,11 @@ namespace XtracerConsole
 						// OriginalType keeps the type as written.
 						string s = ptype;
 						
-						if (ptype == ("list"))
+						if (ptype == "list")
 						{
 							s = "List";
 						}
-						else if (ptype == ("password"))
+						else if (ptype == "password")
 						{
 							s = "string";
 						}
@@ -874,7 +873,7 @@ namespace XtracerConsole
 						// The property is editable only when readOnly comes back null. Any value
 						// at all, even "false", makes it read-only.
 						values.Add((readOnly == null) ? (System.ComponentModel.ReadOnlyAttribute.No) : (System.ComponentModel.ReadOnlyAttribute.Yes));
-						if (ptype == ("password"))
+						if (ptype == "password")
 						{
 							values.Add(System.ComponentModel.PasswordPropertyTextAttribute.Yes);
 						}
@@ -885,7 +884,7 @@ namespace XtracerConsole
 							atts[ind++] = a;
 						}
 						ps.Attributes = atts;
-						if (s == ("List"))
+						if (s == "List")
 						{
 							// Choices are separated by '|': "low|mid|high" gives three entries.
 							string[] choices = choice.Split('|');

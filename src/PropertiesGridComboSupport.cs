@@ -67,42 +67,42 @@ namespace XtracerConsole
 				List<PropertySpec> props = clsInfo.GetProperties();
 				if(props != null)
 				{
-					foreach(PropertySpec _spec in props)
+					foreach(PropertySpec classSpec in props)
 					{
 						Type propSpecType = null;
 
 						// TypeName is tested before OriginalType, so a spec counts as a list only
 						// when its TypeName is none of these. A spec matching nothing is added
 						// with a null type and gets no stored value.
-						if(_spec.TypeName == "string")
+						if(classSpec.TypeName == "string")
 							propSpecType = typeof(string);
-						else if(_spec.TypeName == "bool")
+						else if(classSpec.TypeName == "bool")
 							propSpecType = typeof(bool);
-						else if(_spec.TypeName == "DateTime")
+						else if(classSpec.TypeName == "DateTime")
 							propSpecType = typeof(DateTime);
-						else if(_spec.TypeName == "int")
+						else if(classSpec.TypeName == "int")
 							propSpecType = typeof(int);
-						else if(_spec.TypeName == "long")
+						else if(classSpec.TypeName == "long")
 							propSpecType = typeof(long);
-						else if(_spec.OriginalType == "list")
+						else if(classSpec.OriginalType == "list")
 							propSpecType = typeof(System.Windows.Forms.ComboBox);
 
-						PropertySpec nodeSpec = new PropertySpec(_spec.Name, propSpecType, _spec.Category, _spec.Description);
-						nodeSpec.Attributes = _spec.Attributes;
+						PropertySpec nodeSpec = new PropertySpec(classSpec.Name, propSpecType, classSpec.Category, classSpec.Description);
+						nodeSpec.Attributes = classSpec.Attributes;
 						Properties.Add(nodeSpec);
 
-						if(_spec.TypeName == "string")
-							this[_spec.Name] = "";
-						else if(_spec.TypeName == "bool")
-							this[_spec.Name] = false;
-						else if(_spec.TypeName == "DateTime")
-							this[_spec.Name] = DateTime.MinValue;
-						else if(_spec.TypeName == "int" || _spec.TypeName == "long")
-							this[_spec.Name] = (_spec.TypeName == "long") ? (object)0L : 0;
-						else if(_spec.OriginalType == "list")
+						if(classSpec.TypeName == "string")
+							this[classSpec.Name] = "";
+						else if(classSpec.TypeName == "bool")
+							this[classSpec.Name] = false;
+						else if(classSpec.TypeName == "DateTime")
+							this[classSpec.Name] = DateTime.MinValue;
+						else if(classSpec.TypeName == "int" || classSpec.TypeName == "long")
+							this[classSpec.Name] = (classSpec.TypeName == "long") ? (object)0L : 0;
+						else if(classSpec.OriginalType == "list")
 						{
-							NodePropComboBox comboBox = new NodePropComboBox(_spec.Choices);
-							this[_spec.Name] = comboBox;
+							NodePropComboBox comboBox = new NodePropComboBox(classSpec.Choices);
+							this[classSpec.Name] = comboBox;
 						}
 					}
 				}
