@@ -108,9 +108,7 @@ namespace XtracerConsole
 				ap.Add(ap1);
 			}
 
-			AnchorPattern pattern = new AnchorPattern(ap.ToArray());
-			
-			return pattern;
+			return new AnchorPattern(ap.ToArray());
 		}
 
 		/// <summary>
@@ -118,10 +116,10 @@ namespace XtracerConsole
 		/// </summary>
 		private CustomImage _findImage(string name)
 		{
-			CustomImage comp = null;
-			if (_customImages.TryGetValue(name, out comp))
+			CustomImage image = null;
+			if (_customImages.TryGetValue(name, out image))
 			{
-				return comp;
+				return image;
 			}
 			return null;
 		}
@@ -133,13 +131,13 @@ namespace XtracerConsole
 		private int _findImageIndex(string name)
 		{
 
-			CustomImage comp = null;
-			if (_customImages.TryGetValue(name, out comp))
+			CustomImage image = null;
+			if (_customImages.TryGetValue(name, out image))
 			{
 
 				for (int i=0; i< _userEnvironment.ImageList.Count; i++)
 				{
-					if (_userEnvironment.ImageList[i] == comp)
+					if (_userEnvironment.ImageList[i] == image)
 					{
 						return i;
 					}
@@ -160,8 +158,8 @@ namespace XtracerConsole
 			int n = 0;
 			foreach (AnchorPoint pt in points)
 			{
-				ProfileRouteComponentPort pt1 = (ProfileRouteComponentPort) pt.Tag;
-				if (pt1 == port)
+				ProfileRouteComponentPort anchorPort = (ProfileRouteComponentPort) pt.Tag;
+				if (anchorPort == port)
 					return n;
 
 				n++;
@@ -179,7 +177,7 @@ namespace XtracerConsole
 				return null;
 
 			// Find nodes
-			TracerFileInfo reqF = null;
+			TracerFileInfo traceFile = null;
 
 			List<int> tr = _findNodeTrace(comp);
 			if (tr != null)
@@ -197,14 +195,14 @@ namespace XtracerConsole
                         _refreshTraceProperties(inx, "NodeActivated");
 
 
-						reqF = gridTracerDetails.Rows[inx].Tag as TracerFileInfo;
-						if (reqF == null)
+						traceFile = gridTracerDetails.Rows[inx].Tag as TracerFileInfo;
+						if (traceFile == null)
                         {
 							// Rows are tagged with either a TracerFileInfo or a FileNodeConnector.
 							// For a connector, its file is used.
 							FileNodeConnector c = gridTracerDetails.Rows[inx].Tag as FileNodeConnector;
 							if (c != null)
-								reqF = c.File;
+								traceFile = c.File;
 						}
 					}
 
@@ -213,7 +211,7 @@ namespace XtracerConsole
 			}
 
 
-			return reqF;
+			return traceFile;
 		}
 
 		/// <summary>
@@ -230,11 +228,11 @@ namespace XtracerConsole
 				// Find all instances of the component
 				for (int i=0; i< gridTracerDetails.Rows.Count; i++)
 				{
-					FileNodeConnector comp1 = gridTracerDetails.Rows[i].Tag as FileNodeConnector;
-					if (comp1 != null)
+					FileNodeConnector connector = gridTracerDetails.Rows[i].Tag as FileNodeConnector;
+					if (connector != null)
 					{
-						if ((comp.Name == comp1.Component.Name) &&
-							(comp.Route.Name == comp1.Component.Route.Name))
+						if ((comp.Name == connector.Component.Name) &&
+							(comp.Route.Name == connector.Component.Route.Name))
 						{
 							tr.Add(i);
 						}
@@ -466,28 +464,28 @@ namespace XtracerConsole
 			if (dest == null)
 				return;
 
-			ProfileRouteComponent comp1 = origin.Tag as ProfileRouteComponent;
-			ProfileRouteComponent comp2 = dest.Tag  as ProfileRouteComponent;
+			ProfileRouteComponent originComp = origin.Tag as ProfileRouteComponent;
+			ProfileRouteComponent destComp = dest.Tag  as ProfileRouteComponent;
 
 			// Find trace
-			List<int> tr = _findNodeTrace(comp1);
+			List<int> tr = _findNodeTrace(originComp);
 			if (tr != null)
 			{
 				foreach (int inx in tr)
 				{
-					FileNodeConnector pInfo = gridTracerDetails.Rows[inx].Tag as FileNodeConnector;
-					if (pInfo != null)
+					FileNodeConnector connector = gridTracerDetails.Rows[inx].Tag as FileNodeConnector;
+					if (connector != null)
 					{
 						// Rows with an empty source or target cannot belong to a link, so they are
 						// skipped.
-						if ((pInfo.File.SourceComponentName.Length == 0) ||
-							(pInfo.File.TargetComponentName.Length == 0))
+						if ((connector.File.SourceComponentName.Length == 0) ||
+							(connector.File.TargetComponentName.Length == 0))
 							continue;
 
 						// Selects and scrolls to the first trace row for this link's origin and
 						// destination.
-						if ((pInfo.File.SourceComponentName == comp1.Name) &&
-							(pInfo.File.TargetComponentName == comp2.Name))
+						if ((connector.File.SourceComponentName == originComp.Name) &&
+							(connector.File.TargetComponentName == destComp.Name))
 						{
 							gridTracerDetails.ClearSelection();
 							gridTracerDetails.Rows[inx].Selected = true;
@@ -941,8 +939,7 @@ namespace XtracerConsole
 
 				tree = tree.Parent;
 			}
-			TreeNode tn1 = _checkIfProfile(tree);
-			return tn1;
+			return _checkIfProfile(tree);
 		}
 
 		private TreeNode _checkIfProfile(TreeNode tn)
@@ -987,7 +984,7 @@ namespace XtracerConsole
             if (_tvProfileDetails.Nodes.Count == 0)
 				return null;
 
-			TreeNode tnProfile = (TreeNode)_tvProfileDetails.Nodes[0];
+			TreeNode tnProfile = _tvProfileDetails.Nodes[0];
 			// Find selected route
 			foreach (TreeNode tn in tnProfile.Nodes)
 			{

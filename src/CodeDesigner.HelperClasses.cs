@@ -7,7 +7,6 @@ using System.ComponentModel;
 using GenericUtilities;
 using FileUtilities;
 using MindFusion.Diagramming;
-using CommonControls.Blocks;
 
 namespace XtracerConsole
 {

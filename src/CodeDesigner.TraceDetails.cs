@@ -1,8 +1,6 @@
 using MindFusion.Common;
 using MindFusion.Diagramming;
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -26,17 +24,17 @@ namespace XtracerConsole
     private int _refreshFilter(ProfileRouteComponentPort port, ProfileRouteComponentPort execPort)
     {
       int inx = -1;
-      int s = gridPorts.Rows.Add();
-      gridPorts.Rows[s].Cells["gridColPortName"].Value = port.Name;
-      gridPorts.Rows[s].Cells["gridColPortData"].Value = "normal";
-      gridPorts.Rows[s].Tag = port;
+      int portRow = gridPorts.Rows.Add();
+      gridPorts.Rows[portRow].Cells["gridColPortName"].Value = port.Name;
+      gridPorts.Rows[portRow].Cells["gridColPortData"].Value = "normal";
+      gridPorts.Rows[portRow].Tag = port;
       txtWhen.BackColor = Color.White;
-      // Ports are matched by name only, not by reference. Any port that shares execPort's name is
+      // Ports are matched by name only, not by reference. Any port that shares execPort'portRow name is
       // marked "active".
       if (execPort != null && execPort.Name == port.Name)
       {
-        inx = s;
-        gridPorts.Rows[s].Cells["gridColPortData"].Value = "active";
+        inx = portRow;
+        gridPorts.Rows[portRow].Cells["gridColPortData"].Value = "active";
       }
 
       string whenExpr = port.Filter;
@@ -116,12 +114,12 @@ namespace XtracerConsole
         gridOutput.Rows.Clear();
         if (port != null)
         {
-          int ij;
+          int outputRow;
           foreach (KeyValuePair<string, ProfileVariableEntry> arg in port.Parameters)
           {
-            ij = gridOutput.Rows.Add();
-            gridOutput.Rows[ij].Cells["gridColOutputName"].Value = arg.Key;
-            gridOutput.Rows[ij].Cells["gridColOutputValue"].Value = arg.Value.Value;
+            outputRow = gridOutput.Rows.Add();
+            gridOutput.Rows[outputRow].Cells["gridColOutputName"].Value = arg.Key;
+            gridOutput.Rows[outputRow].Cells["gridColOutputValue"].Value = arg.Value.Value;
           }
         }
       }
@@ -340,12 +338,12 @@ namespace XtracerConsole
       FileNodeConnector connector;
       if (gridTracerDetails.Rows.Count > 0)
       {
-        // select first row and assign egc
+        // select first row and assign traceRoute
         WriteLog(string.Format("{0}->_refreshTraceForProfile_5: tracerInx={1}, activating item # 0", caller, tracerInx));
 
         // Row 0 is selected explicitly, because every added row was deselected above.
         gridTracerDetails.Rows[0].Selected = true;
-        ProfileRouteDetails egc = null;
+        ProfileRouteDetails traceRoute = null;
         TracerFileInfo tfile = gridTracerDetails.Rows[0].Tag as TracerFileInfo;
         if (tfile == null)
         {
@@ -358,25 +356,25 @@ namespace XtracerConsole
           // Prefer the route version recorded in this trace folder. If there is none, fall back to
           // the version found under -1 below. In both cases a version that differs from the one in
           // the tree sets the change flag.
-          egc = FindRoute(tfile.RouteName, tfi);
-          if (egc != null)
+          traceRoute = FindRoute(tfile.RouteName, tfi);
+          if (traceRoute != null)
           {
-            ProfileRouteDetails egc2 = _findRouteInTree(egc.Name);
-            if (egc2 != null)
+            ProfileRouteDetails treeRoute = _findRouteInTree(traceRoute.Name);
+            if (treeRoute != null)
             {
-              if (egc.Version != egc2.Version)
+              if (traceRoute.Version != treeRoute.Version)
                 change = true;
             }
           }
-          if (egc == null)
+          if (traceRoute == null)
           {
-            egc = _scanner.FindRoute(tfile.RouteName, -1);
-            if (egc != null)
+            traceRoute = _scanner.FindRoute(tfile.RouteName, -1);
+            if (traceRoute != null)
             {
-              ProfileRouteDetails egc2 = _findRouteInTree(egc.Name);
-              if (egc2 != null)
+              ProfileRouteDetails treeRoute = _findRouteInTree(traceRoute.Name);
+              if (treeRoute != null)
               {
-                if (egc.Version != egc2.Version)
+                if (traceRoute.Version != treeRoute.Version)
                   change = true;
               }
             }
@@ -391,9 +389,9 @@ namespace XtracerConsole
           RebuildProfileDetails(_tvSelectedProfileNode, tfi);
         }
 
-        // add to all components from egc, their traces
-        if (egc != null)
-        foreach (ProfileRouteComponent pc in egc.Components)
+        // add to all components from traceRoute, their traces
+        if (traceRoute != null)
+        foreach (ProfileRouteComponent pc in traceRoute.Components)
         {
           node = null;
           if (_installedNodes.TryGetValue(pc.ID, out node))
@@ -406,7 +404,7 @@ namespace XtracerConsole
                 if (tracerData != null)
                 {
                   // assign record with node connection and entire route together
-                  connector = new FileNodeConnector(tracerData, node.Shape, egc, pc);
+                  connector = new FileNodeConnector(tracerData, node.Shape, traceRoute, pc);
                   gridTracerDetails.Rows[inx].Tag = connector;
                 }
                 else
@@ -429,14 +427,13 @@ namespace XtracerConsole
 
     private ProfileRouteDetails _findRouteInTree(string name)
     {
-      TreeNode rootnode = _findTreeNode(_tvProfileDetails, name, ScannerNodeType.NodeType.route);
-      if (rootnode != null)
+      TreeNode routeNode = _findTreeNode(_tvProfileDetails, name, ScannerNodeType.NodeType.route);
+      if (routeNode != null)
       {
-        ScannerNodeType snt = rootnode.Tag as ScannerNodeType;
+        ScannerNodeType snt = routeNode.Tag as ScannerNodeType;
         if (snt != null)
         {
-          ProfileRouteDetails route = snt.Tag as ProfileRouteDetails;
-          return route;
+          return snt.Tag as ProfileRouteDetails;
         }
       }
       return null;
@@ -513,7 +510,7 @@ namespace XtracerConsole
     {
       WriteLog(string.Format("_refreshTraceProperties [from {0}]: starting, properties: {1}", caller, gridTraceProperties.Rows.Count));
       // Only a row whose Tag is a FileNodeConnector shows anything. Rows still tagged with a bare
-      // TracerFileInfo return here, leaving the data viewer cleared only of its XML.
+      // TracerFileInfo return here, leaving the data viewer and the properties as they are.
       FileNodeConnector fnc = gridTracerDetails.Rows[inx].Tag as FileNodeConnector;
       if (fnc == null)
         return;
@@ -536,14 +533,6 @@ namespace XtracerConsole
       }
 
       gridTraceProperties.Rows.Clear();
-
-      Hashtable oldProperties = new Hashtable();
-      string key;
-      foreach (DataGridViewRow row in gridTraceProperties.Rows)
-{
-        key = (string)row.Cells[gridColTracePropName.Index].Value;
-        oldProperties[key] = row.Cells[gridColTracePropValue.Index].Value;
-      }
 
       int ridx;
       foreach (KeyValuePair<string, string> arg in fnc.File.Properties)

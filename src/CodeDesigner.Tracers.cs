@@ -93,7 +93,6 @@ namespace XtracerConsole
                 }
             }
 
-            string str;
             // Two passes: first any folder holding a service for this route and version, then,
             // only if none does, any folder with a file traced on that route. A service match in a
             // later row therefore wins over a file match in an earlier one.
@@ -130,8 +129,7 @@ namespace XtracerConsole
                 }
             }
 
-            str = "LoadProfileTracer_2: routeName={0}, version={1}, traceName={2}, matchedTracerIndex={3}";
-            WriteLog(string.Format(str, routeName, version, traceName, matchedTracerIndex));
+            WriteLog(string.Format("LoadProfileTracer_2: routeName={0}, version={1}, traceName={2}, matchedTracerIndex={3}", routeName, version, traceName, matchedTracerIndex));
 
             // With no match, or no routeName, the first row is chosen. With an empty grid, nothing
             // is selected.
@@ -175,26 +173,26 @@ namespace XtracerConsole
         {
             foreach (TracerFolderInfo tfi in _traceController.Tracers)
             {
-                ProfileRouteDetails prdOld = null;
+                ProfileRouteDetails cachedRoute = null;
                 foreach (TracerFileInfo tfii in tfi.ListOfFiles)
                 {
                     // The route found is reused for the next files of the folder, and looked up
                     // again only when the route name changes. A file whose route is not found is
                     // skipped, and the next file tries again.
-                    if (prdOld == null)
+                    if (cachedRoute == null)
                     {
-                        prdOld = FindRoute(tfii.RouteName, tfi);
-                        if (prdOld == null)
+                        cachedRoute = FindRoute(tfii.RouteName, tfi);
+                        if (cachedRoute == null)
                             continue;
                     }
-                    if (prdOld.Name != tfii.RouteName)
+                    if (cachedRoute.Name != tfii.RouteName)
                     {
                         // Files with an empty route name are skipped without a lookup, so the
                         // cached route stays in place for the files after them.
                         if (tfii.RouteName.Length == 0)
                             continue;
-                        prdOld = FindRoute(tfii.RouteName, tfi);
-                        if (prdOld == null)
+                        cachedRoute = FindRoute(tfii.RouteName, tfi);
+                        if (cachedRoute == null)
                             continue;
                     }
                     bool found = false;
@@ -208,18 +206,18 @@ namespace XtracerConsole
                     // port "out". The StartsWith test is only a pre-filter, because one component
                     // name can be a prefix of another.
                     string value = _scanner.GetEmbeddedValue(tfii.FileName, "_From_(", ")");
-                    foreach (ProfileRouteComponent comp in prdOld.Components)
+                    foreach (ProfileRouteComponent comp in cachedRoute.Components)
                     {
                         if (value.StartsWith(comp.Name))
                         {
                             foreach (ProfileRouteComponentPort port in comp.Ports)
                             {
-                                string compPrefix = string.Format("_{0}", port.Name);
+                                string portSuffix = string.Format("_{0}", port.Name);
 
-                                if (value.EndsWith(compPrefix))
+                                if (value.EndsWith(portSuffix))
                                 {
-                                    string value2 = value.Substring(0, value.Length - compPrefix.Length);
-                                    if (value2 == comp.Name)
+                                    string compName = value.Substring(0, value.Length - portSuffix.Length);
+                                    if (compName == comp.Name)
                                     {
                                         found = true;
                                         tfii.SourceComponentName = comp.Name;
@@ -369,15 +367,15 @@ namespace XtracerConsole
                                         key = vh.Name;
                                 }
                                 // Owners with the same label collapse into one child item.
-                                var var = (ProfileVariableHandler)varEntry.FindChildItemByName(key);
-                                if (var == null)
+                                var handler = (ProfileVariableHandler)varEntry.FindChildItemByName(key);
+                                if (handler == null)
                                 {
-                                    var = new ProfileVariableHandler(vh, true);
-                                    var.ItemName = key;
-                                    var.Description = null;
-                                    var.RootID = varEntry.ItemID;
-                                    var.ItemType = GenericItem.ItemTypes.Item;
-                                    varEntry.AddChild(var);
+                                    handler = new ProfileVariableHandler(vh, true);
+                                    handler.ItemName = key;
+                                    handler.Description = null;
+                                    handler.RootID = varEntry.ItemID;
+                                    handler.ItemType = GenericItem.ItemTypes.Item;
+                                    varEntry.AddChild(handler);
                                 }
                             }
                         }
@@ -652,10 +650,10 @@ namespace XtracerConsole
         {
             if (item != null)
             {
-                RectangleF rect1 = diagramView.ClientToDoc(diagramView.ClientRectangle);
-                RectangleF rect2 = item.GetRepaintRect(false);
-                if (rect2.Left < rect1.Left || rect2.Right > rect1.Right ||
-                    rect2.Top < rect1.Top || rect2.Bottom > rect1.Bottom)
+                RectangleF visibleRect = diagramView.ClientToDoc(diagramView.ClientRectangle);
+                RectangleF itemRect = item.GetRepaintRect(false);
+                if (itemRect.Left < visibleRect.Left || itemRect.Right > visibleRect.Right ||
+                    itemRect.Top < visibleRect.Top || itemRect.Bottom > visibleRect.Bottom)
                 {
                     return false;
                 }
@@ -947,14 +945,14 @@ namespace XtracerConsole
                         FileNodeConnector fnc = gridTracerDetails.Rows[inx].Tag as FileNodeConnector;
                         if (fnc != null)
                         {
-                            var connector = fnc.Route.FindComponent(fnc.File.TargetComponentName);
-                            if (connector != null)
+                            var targetComp = fnc.Route.FindComponent(fnc.File.TargetComponentName);
+                            if (targetComp != null)
                             {
                                 foreach (ProfileRouteComponentConnector rcc in port.Connectors)
                                 {
-                                    if (rcc.To.CompId == connector.ID)
+                                    if (rcc.To.CompId == targetComp.ID)
                                     {
-                                        log = string.Format(", [conn={0}, comp.ID={1}, comp.Name={2}]", rcc.Name, rcc.To.CompId, connector.Name);
+                                        log = string.Format(", [conn={0}, comp.ID={1}, comp.Name={2}]", rcc.Name, rcc.To.CompId, targetComp.Name);
                                         col = Color.Blue;
                                         found = true;
                                         break;

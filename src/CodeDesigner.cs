@@ -255,9 +255,9 @@ namespace XtracerConsole
                DirectoryInfo[] folders = folder.GetDirectories();
                // Each remote profile folder name is mapped to a local path before the local folder
                // is listed. "test.tmp" only completes the file path handed to CheckFolders.
-               foreach (DirectoryInfo localFolder in folders)
+               foreach (DirectoryInfo remoteFolder in folders)
                {
-                  string files = _resource.BuildPathEx(true, "mapLocalProfiles", _resource.XESProfiles, localFolder.Name, "test.tmp");
+                  string files = _resource.BuildPathEx(true, "mapLocalProfiles", _resource.XESProfiles, remoteFolder.Name, "test.tmp");
                   Utilities.CheckFolders(files);
                }
 
@@ -398,23 +398,18 @@ namespace XtracerConsole
             ShapeNodeEx sne1 = null;
             if (_installedNodes.TryGetValue(comp.ID, out sne1))
             {
-               MindFusion.Diagramming.LinkLabel llabel = new MindFusion.Diagramming.LinkLabel();
-               llabel.Font = new Font("Arial", 8, FontStyle.Regular);
-               llabel.HorizontalAlign = StringAlignment.Far;
-               llabel.Text = comp.Name;
-
-               List<int> indexXT = _findNodeTrace(comp);
-               if (indexXT != null)
+               List<int> traceRows = _findNodeTrace(comp);
+               if (traceRows != null)
                {
                   // A row still holding TracerFileInfo is wrapped once in a FileNodeConnector. On
                   // later loads the row already holds the connector, so only its node is repointed
                   // to the newly drawn shape. Rows holding neither are left unchanged.
-                  foreach (int index in indexXT)
+                  foreach (int index in traceRows)
                   {
-                     TracerFileInfo xtfi = gridTracerDetails.Rows[index].Tag as TracerFileInfo;
-                     if (xtfi != null)
+                     TracerFileInfo traceFile = gridTracerDetails.Rows[index].Tag as TracerFileInfo;
+                     if (traceFile != null)
                      {
-                        FileNodeConnector fnode = new FileNodeConnector(xtfi, sne1.Shape, route, comp);
+                        FileNodeConnector fnode = new FileNodeConnector(traceFile, sne1.Shape, route, comp);
                         gridTracerDetails.Rows[index].Tag = fnode;
                      }
                      else
@@ -618,11 +613,10 @@ namespace XtracerConsole
          // fully drawn route.
          _currentRouteName = route.Name;
          _currentRoute = route;
-         _ = gridTracerDetails.Focused;
          // Focus moves to the trace grid only when it has rows.
          if (gridTracerDetails.Rows.Count > 0)
          {
-            _ = gridTracerDetails.Focus();
+            gridTracerDetails.Focus();
          }
 
          return true;
@@ -653,15 +647,15 @@ namespace XtracerConsole
 
          if (comp != null)
          {
-            int rizeX = -10;
-            int rizeY = -40;
+            int textBottom = -10;
+            int textTop = -40;
             // Template coordinates run 0 to 100 across the shape. This box, from Y -10 to -40 and
             // X -1000 to 1100, therefore sits above the node and spans far wider than it.
             sn.Shape.TextArea = new ElementTemplate[] {
-               new LineTemplate(-1000f, rizeX, 1100f, rizeX),
-               new LineTemplate(1100f, rizeX, 1100f, rizeY),
-               new LineTemplate(1100f, rizeY, -1000f, rizeY),
-               new LineTemplate(-1000f, rizeY, -1000f, rizeX)};
+               new LineTemplate(-1000f, textBottom, 1100f, textBottom),
+               new LineTemplate(1100f, textBottom, 1100f, textTop),
+               new LineTemplate(1100f, textTop, -1000f, textTop),
+               new LineTemplate(-1000f, textTop, -1000f, textBottom)};
 
             sn.TextFormat.LineAlignment = StringAlignment.Near;
             sn.Text = comp.Name;

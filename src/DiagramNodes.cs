@@ -7,7 +7,6 @@ using System.ComponentModel;
 using GenericUtilities;
 using FileUtilities;
 using MindFusion.Diagramming;
-using CommonControls.Blocks;
 
 
 namespace XtracerConsole
@@ -224,15 +223,15 @@ namespace XtracerConsole
 		NodeType _type = NodeType.invalid;
 		string _name = string.Empty;
 		ResourceHelper _resource = null;
-		System.Windows.Forms.TreeNode _tn = null;
+		System.Windows.Forms.TreeNode _node = null;
 		TraceController _traceController = null;
 
 		/// <summary>
 		/// Node and Controller are not taken here; they remain null until assigned afterwards.
 		/// </summary>
-		public ScannerNodeType(ScannerNodeType.NodeType t, object tag, string name, ResourceHelper resource)
+		public ScannerNodeType(ScannerNodeType.NodeType type, object tag, string name, ResourceHelper resource)
 		{
-			_type = t;
+			_type = type;
 			_tag = tag;
 			_name = name;
 			_resource = resource;
@@ -263,8 +262,8 @@ namespace XtracerConsole
 
 		public System.Windows.Forms.TreeNode Node
 		{
-			get { return _tn; }
-			set { _tn = value; }
+			get { return _node; }
+			set { _node = value; }
 		}
 
 		public TraceController Controller

@@ -36,13 +36,3 @@ namespace CommonControls
         #endregion
     }
 }
-
-namespace CommonControls.Blocks
-{
-    /// <summary>
-    /// Marks the namespace the designer files import; no block type is used yet.
-    /// </summary>
-    internal static class BlocksNamespace
-    {
-    }
-}
