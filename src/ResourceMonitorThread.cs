@@ -225,7 +225,6 @@ namespace XtracerConsole
         }
         void watcher_Changed(object sender, FileSystemEventArgs e)
         {
-            string name = e.Name;
         }
         /// <summary>
         /// Runs on a watcher callback thread, so handlers of ItemsChangedEvent must not assume the
@@ -413,9 +412,9 @@ namespace XtracerConsole
         #endregion
 
         #region Constructors
-        public ResourceMonitorMessage(ResourceMonitorThread t, object data)
+        public ResourceMonitorMessage(ResourceMonitorThread monitor, object data)
         {
-            _monitor = t;
+            _monitor = monitor;
             _data = data;
         }
         #endregion

@@ -185,11 +185,11 @@ namespace XtracerConsole
                         FileInfo[] files = diTRemote.GetFiles();
                         foreach (FileInfo fi in files)
                         {
-                            string localeFilePath = Path.Combine(_snt.Resource.XESProfileTracerRootLocal, diTRemote.Name, fi.Name);
-                            Utilities.CopyFile(fi.FullName, localeFilePath, true);
+                            string localFilePath = Path.Combine(_snt.Resource.XESProfileTracerRootLocal, diTRemote.Name, fi.Name);
+                            Utilities.CopyFile(fi.FullName, localFilePath, true);
                             // Carries the remote timestamp over, so the local FileDateTime matches
                             // the remote file.
-                            File.SetLastWriteTime(localeFilePath, fi.LastWriteTime);
+                            File.SetLastWriteTime(localFilePath, fi.LastWriteTime);
                             if (_control != null)
                                 Utilities.InvokeWindowsControl(_control, _updateEvent, "update", string.Format("downloading:\r\n{0} --> DONE", fi.Name));
 
@@ -250,12 +250,12 @@ namespace XtracerConsole
 
                     if (ikn != null)
                     {
-                        XmlNode n1 = null;
+                        XmlNode servicesNode = null;
                         // A folder counts as acquired when the configuration node has a tracer
                         // property whose folderName equals the folder name. The name is quoted
                         // with '"', which a Windows folder name cannot hold, so an apostrophe in it is kept.
-                        XmlNode n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName=\"{0}\"]", tLocal.Name));
-                        if ((n2 == null) && tLocal.Name.EndsWith("]"))
+                        XmlNode tracerNode = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName=\"{0}\"]", tLocal.Name));
+                        if ((tracerNode == null) && tLocal.Name.EndsWith("]"))
                         {
                             //
                             // Strategy for gracefully dealing with tracer folders which  
@@ -270,16 +270,16 @@ namespace XtracerConsole
                                 string marker = tLocal.Name.Substring(index + 1, tLocal.Name.Length - 2 - index);
 
                                 // Look for the defined marker number that matches this folder name
-                                n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][marker='{0}']", marker));
+                                tracerNode = ikn.SelectSingleNode(string.Format("property[@name='tracer'][marker='{0}']", marker));
                                 // The services text of the marker match feeds SetServices.
-                                n1 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][marker='{0}']/services", marker));
-                                if (n1 != null)
+                                servicesNode = ikn.SelectSingleNode(string.Format("property[@name='tracer'][marker='{0}']/services", marker));
+                                if (servicesNode != null)
                                 {
-                                    tracerInfo.SetServices(n1.InnerText);
+                                    tracerInfo.SetServices(servicesNode.InnerText);
                                 }
                             }
                         }
-                        if (n2 != null)
+                        if (tracerNode != null)
                         {
                             // Set only on a match; a true value is never cleared here.
                             tracerInfo.Acquired = true;
@@ -333,8 +333,8 @@ namespace XtracerConsole
             {
                 foreach (TracerFolderInfo tracerInfo in _tracers)
                 {
-                    XmlNode n2 = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName=\"{0}\"]", tracerInfo.Folder.Name));
-                    if (n2 != null)
+                    XmlNode tracerNode = ikn.SelectSingleNode(string.Format("property[@name='tracer'][folderName=\"{0}\"]", tracerInfo.Folder.Name));
+                    if (tracerNode != null)
                     {
                         tracerInfo.Acquired = true;
                     }
@@ -357,29 +357,28 @@ namespace XtracerConsole
         private TraceController _controller;
         private DirectoryInfo _folder;
         Dictionary<string, TracerFileInfo> _files;
-        private string _folderPath;
+        private string _folderName;
         private bool _acquired;
         private List<TracerFileInfo> _listOfFiles = new List<TracerFileInfo>();
         Dictionary<string, TracerServiceInfo> _serviceFileNames = new Dictionary<string, TracerServiceInfo>();
         #endregion
 
         #region Constructors
-        public TracerFolderInfo(DirectoryInfo folder, TraceController cntl)
+        public TracerFolderInfo(DirectoryInfo folder, TraceController controller)
         {
-            _controller = cntl;
+            _controller = controller;
             _folder = folder;
-            // Holds the folder name only, not a full path.
-            _folderPath = folder.Name;
+            _folderName = folder.Name;
 
         }
         #endregion
         #region Properties
         /// <summary>
-        /// The local system path to the trace files
+        /// The trace folder's name, not a full path
         /// </summary>
-        public string FolderPath
+        public string FolderName
         {
-            get { return _folderPath; }
+            get { return _folderName; }
         }
         public DirectoryInfo Folder
         {
