@@ -31,9 +31,9 @@ namespace XtracerConsole
       this.gridColPrefDialog = new System.Windows.Forms.DataGridViewButtonColumn();
       this.tabLocalStorage = new System.Windows.Forms.TabPage();
       this.gridLocalStorage = new System.Windows.Forms.DataGridView();
-      this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-      this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-      this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+      this.gridColStorageName = new System.Windows.Forms.DataGridViewTextBoxColumn();
+      this.gridColStorageValue = new System.Windows.Forms.DataGridViewTextBoxColumn();
+      this.gridColStorageSavedValue = new System.Windows.Forms.DataGridViewTextBoxColumn();
       this.tabMiscellaneous = new System.Windows.Forms.TabPage();
       this.gridMiscellaneous = new System.Windows.Forms.DataGridView();
       this.gridColMiscName = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -216,9 +216,9 @@ namespace XtracerConsole
       this.gridLocalStorage.BackgroundColor = System.Drawing.SystemColors.Window;
       this.gridLocalStorage.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
       this.gridLocalStorage.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.dataGridViewTextBoxColumn1,
-            this.dataGridViewTextBoxColumn2,
-            this.dataGridViewTextBoxColumn3});
+            this.gridColStorageName,
+            this.gridColStorageValue,
+            this.gridColStorageSavedValue});
       this.gridLocalStorage.Dock = System.Windows.Forms.DockStyle.Fill;
       this.gridLocalStorage.GridColor = System.Drawing.Color.WhiteSmoke;
       this.gridLocalStorage.Location = new System.Drawing.Point(0, 0);
@@ -228,25 +228,25 @@ namespace XtracerConsole
       this.gridLocalStorage.TabIndex = 2;
       this.gridLocalStorage.SelectionChanged += new System.EventHandler(this.gridLocalStorage_SelectionChanged);
       // 
-      // dataGridViewTextBoxColumn1
+      // gridColStorageName
       // 
-      this.dataGridViewTextBoxColumn1.HeaderText = "Map Name";
-      this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
-      this.dataGridViewTextBoxColumn1.ReadOnly = true;
-      this.dataGridViewTextBoxColumn1.Width = 150;
+      this.gridColStorageName.HeaderText = "Map Name";
+      this.gridColStorageName.Name = "gridColStorageName";
+      this.gridColStorageName.ReadOnly = true;
+      this.gridColStorageName.Width = 150;
       // 
-      // dataGridViewTextBoxColumn2
+      // gridColStorageValue
       // 
-      this.dataGridViewTextBoxColumn2.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
-      this.dataGridViewTextBoxColumn2.HeaderText = "Value";
-      this.dataGridViewTextBoxColumn2.Name = "dataGridViewTextBoxColumn2";
+      this.gridColStorageValue.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
+      this.gridColStorageValue.HeaderText = "Value";
+      this.gridColStorageValue.Name = "gridColStorageValue";
       // 
-      // dataGridViewTextBoxColumn3
+      // gridColStorageSavedValue
       // 
-      this.dataGridViewTextBoxColumn3.HeaderText = "SavedValue";
-      this.dataGridViewTextBoxColumn3.Name = "dataGridViewTextBoxColumn3";
-      this.dataGridViewTextBoxColumn3.ReadOnly = true;
-      this.dataGridViewTextBoxColumn3.Visible = false;
+      this.gridColStorageSavedValue.HeaderText = "SavedValue";
+      this.gridColStorageSavedValue.Name = "gridColStorageSavedValue";
+      this.gridColStorageSavedValue.ReadOnly = true;
+      this.gridColStorageSavedValue.Visible = false;
       // 
       // tabMiscellaneous
       // 
@@ -465,9 +465,9 @@ namespace XtracerConsole
     private System.Windows.Forms.ToolStripButton btnCancel;
     private System.Windows.Forms.TabPage tabLocalStorage;
     private System.Windows.Forms.DataGridView gridLocalStorage;
-    private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-    private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
-    private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
+    private System.Windows.Forms.DataGridViewTextBoxColumn gridColStorageName;
+    private System.Windows.Forms.DataGridViewTextBoxColumn gridColStorageValue;
+    private System.Windows.Forms.DataGridViewTextBoxColumn gridColStorageSavedValue;
     private System.Windows.Forms.Panel panel1;
     private System.Windows.Forms.Label lblHelpTextMap;
     private System.Windows.Forms.Panel panel2;

@@ -247,8 +247,7 @@ namespace XtracerConsole
           break;
         if (pass == 0)
         {
-          DialogResult ret = MessageBox.Show("Configuration parameters have been changed.\r\nDo you wish to save them?", "Confirm", MessageBoxButtons.YesNo);
-          if (ret != DialogResult.Yes)
+          if (MessageBox.Show("Configuration parameters have been changed.\r\nDo you wish to save them?", "Confirm", MessageBoxButtons.YesNo) != DialogResult.Yes)
           {
             // Reset so the dialog still returns Cancel when the user declines.
             changeMade = false;
@@ -256,7 +255,7 @@ namespace XtracerConsole
           }
         }
       }
-      if (changeMade == true)
+      if (changeMade)
       {
         MessageBox.Show("You will need to re-connect your server connections\r\nfor the changes to take effect");
         DialogResult = DialogResult.OK;
