@@ -102,11 +102,11 @@ namespace MindFusion.Diagramming.WinForms
                 _drawNode(g, node);
             foreach (DiagramNode node in _diagram.Nodes)
             {
-                ShapeNode shape = node as ShapeNode;
-                if (shape == null || shape.AnchorPattern == null)
+                ShapeNode shapeNode = node as ShapeNode;
+                if (shapeNode == null || shapeNode.AnchorPattern == null)
                     continue;
-                // One call a node: the handler draws every point of the pattern it is given.
-                _diagram.OnDrawAnchorPoint(new DrawAnchorPointEventArgs(g, node, shape.AnchorPattern));
+                // One call per node: the handler draws every point of the pattern it is given.
+                _diagram.OnDrawAnchorPoint(new DrawAnchorPointEventArgs(g, node, shapeNode.AnchorPattern));
             }
         }
 

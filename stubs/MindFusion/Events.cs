@@ -51,7 +51,7 @@ namespace MindFusion.Diagramming
         public bool Cancel { internal get; set; }
     }
 
-    /// <summary>An anchor point of a node is to be drawn; Graphics works in document coordinates.</summary>
+    /// <summary>The anchor points of a node are to be drawn; Graphics works in document coordinates.</summary>
     public class DrawAnchorPointEventArgs : EventArgs
     {
         internal DrawAnchorPointEventArgs(Graphics graphics, DiagramNode node, AnchorPattern anchorPattern)

@@ -287,8 +287,8 @@ namespace MindFusion.Diagramming
         {
             get
             {
-                ShapeNode shape = this as ShapeNode;
-                return shape != null && shape.AnchorPattern != null ? shape.AnchorPattern.Points : null;
+                ShapeNode shapeNode = this as ShapeNode;
+                return shapeNode != null && shapeNode.AnchorPattern != null ? shapeNode.AnchorPattern.Points : null;
             }
         }
         #endregion
@@ -531,8 +531,8 @@ namespace MindFusion.Diagramming
             for (int i = 0; i + 1 < pts.Count; i++)
             {
                 double dx = pts[i + 1].X - pts[i].X, dy = pts[i + 1].Y - pts[i].Y;
-                double len = dx * dx + dy * dy;
-                double t = len == 0 ? 0 : ((pt.X - pts[i].X) * dx + (pt.Y - pts[i].Y) * dy) / len;
+                double lengthSquared = dx * dx + dy * dy;
+                double t = lengthSquared == 0 ? 0 : ((pt.X - pts[i].X) * dx + (pt.Y - pts[i].Y) * dy) / lengthSquared;
                 t = Math.Max(0, Math.Min(1, t));
                 double ex = pts[i].X + t * dx - pt.X, ey = pts[i].Y + t * dy - pt.Y;
                 best = Math.Min(best, Math.Sqrt(ex * ex + ey * ey));

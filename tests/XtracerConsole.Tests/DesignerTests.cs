@@ -138,7 +138,7 @@ namespace XtracerConsole.Tests
                 Assert.Equal(Color.Blue, ((MindFusion.Drawing.SolidBrush)split.EffectiveBrush).Color);
                 Assert.True(split.EffectiveFont.Bold);
                 Assert.NotNull(window.Find<PropertyGrid>("_propertyGrid").SelectedObject);
-                Assert.Equal("Router: Split", ((ToolStrip)window.Find<ToolStrip>("toolStrip1")).Items["lblComponentName"].Text);
+                Assert.Equal("Router: Split", window.Find<ToolStrip>("toolStrip1").Items["lblComponentName"].Text);
                 DataGridView ports = window.Find<DataGridView>("gridPorts");
                 Assert.Equal(new[] { "express", "standard" }, ports.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["gridColPortName"].Value));
                 ports.Rows[1].Selected = true;

@@ -38,7 +38,7 @@ namespace XtracerConsole.Tests
             ProfileRouteComponent split = route.FindComponent("Split");
             Assert.True(split.OutputSupportFilter);
             Assert.Equal("{Prp[OrderType]} == 'express'", split.FindPort("express", ProfileRouteComponentPort.PortType.output).Filter);
-            Assert.Equal(new[] { 0, 8, 16 }, route.Components.SelectMany(c => c.Ports).SelectMany(p => p.Connectors).Select(c => c.Location.Count).Distinct().OrderBy(n => n));
+            Assert.Equal(new[] { 0, 8, 16 }, route.Components.SelectMany(c => c.Ports).SelectMany(p => p.Connectors).Select(connector => connector.Location.Count).Distinct().OrderBy(n => n));
             ProfileRouteComponent store = route.FindComponent("Store");
             Assert.True(store.CommandDriven);
             ProfileRouteComponentConnector error = store.FindPort("error", ProfileRouteComponentPort.PortType.output).Connectors[0];

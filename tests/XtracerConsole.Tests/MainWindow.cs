@@ -75,12 +75,12 @@ namespace XtracerConsole.Tests
         /// <summary>
         /// Clicks a cell of a grid, once or twice, through the grid's own mouse events.
         /// </summary>
-        public void ClickCell(string grid, int row, int column, int clicks = 1)
+        public void ClickCell(string gridName, int row, int column, int clicks = 1)
         {
-            DataGridView view = Find<DataGridView>(grid);
-            view.Rows[row].Selected = true;
+            DataGridView grid = Find<DataGridView>(gridName);
+            grid.Rows[row].Selected = true;
             DataGridViewCellMouseEventArgs e = new DataGridViewCellMouseEventArgs(column, row, 0, 0, new MouseEventArgs(MouseButtons.Left, clicks, 0, 0, 0));
-            typeof(DataGridView).GetMethod(clicks == 1 ? "OnCellMouseClick" : "OnCellMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { e });
+            typeof(DataGridView).GetMethod(clicks == 1 ? "OnCellMouseClick" : "OnCellMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { e });
             Application.DoEvents();
         }
 
