@@ -449,9 +449,9 @@ namespace XtracerConsole
             if (e.RowIndex == -1 || e.ColumnIndex == -1)
                 return;
 
-            // The first column takes a trace over as a test item. A trace already acquired is not
+            // The Test column takes a trace over as a test item. A trace already acquired is not
             // offered again.
-            if (e.ColumnIndex == 0)
+            if (e.ColumnIndex == gridColTracerAcquired.Index)
             {
                 // check to see if the acquired flag is set
                 bool acquired = false;
