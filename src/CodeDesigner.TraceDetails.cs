@@ -29,7 +29,7 @@ namespace XtracerConsole
       gridPorts.Rows[portRow].Cells["gridColPortData"].Value = "normal";
       gridPorts.Rows[portRow].Tag = port;
       txtWhen.BackColor = Color.White;
-      // Ports are matched by name only, not by reference. Any port that shares execPort'portRow name is
+      // Ports are matched by name only, not by reference. Any port that shares execPort's name is
       // marked "active".
       if (execPort != null && execPort.Name == port.Name)
       {
