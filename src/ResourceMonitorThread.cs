@@ -140,8 +140,6 @@ namespace XtracerConsole
         /// </summary>
         private void _runWatching(object obj)
         {
-            string currentFolder = _resource.XESProfileTracerRootRemote;
-
             _initialized = false;
             _running = true;
 
@@ -184,8 +182,6 @@ namespace XtracerConsole
                             if (_shutdown)
                                 break;
                         }
-
-                        currentFolder = folder;
                     }
                     catch (Exception)
                     {
