@@ -176,7 +176,7 @@ namespace XtracerConsole
     /// </summary>
     private object _itemsChangedHandler(object cmd, object data)
     {
-      BeginInvoke(new EventNotification(_itemsChanged), cmd, data);
+      Utilities.InvokeWindowsControl(this, _itemsChanged, (string)cmd, data);
       return true;
     }
 
